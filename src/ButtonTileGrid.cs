@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class ButtonTileGrid : MonoBehaviour
+{
+    public Image mImgIcon;
+    public Sprite mSrc1;
+    public Sprite mSrc2;
+    public Sprite mSrc3;
+
+    public int mId;
+
+    /// <summary>
+    /// Cycling while the left button is held lets one drag edit many tiles.
+    /// </summary>
+    public void OnPointerEnter() {
+        if (Input.GetMouseButton(0)) 
+        {
+            CycleId();
+        }
+    }
+
+    public void OnPointerDown() {
+        CycleId();
+    }
+
+    public void SetId(int id) {
+        mId = id;
+        UpdateDisplay();
+    }
+
+    /// <summary>
+    /// Id 0 shows mSrc1, 1 shows mSrc2 and 2 shows mSrc3. Any other id keeps the current sprite.
+    /// </summary>
+    void UpdateDisplay() {
+        switch (mId) {
+            case 0:
+                {
+                    mImgIcon.sprite = mSrc1;
+                }
+                break;
+
+            case 1:
+                {
+                    mImgIcon.sprite = mSrc2;
+                }   
+                break;
+
+            case 2:
+                {
+                    mImgIcon.sprite = mSrc3;
+                }
+                break;
+        }
+    }
+
+    void CycleId() {
+        mId++;
+        // The id stays in 0..2, and 2 wraps back to 0.
+        if (mId > 2) {
+            mId = 0;
+        }
+        UpdateDisplay();
+    }
+}

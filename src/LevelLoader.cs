@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LevelLoader : MonoBehaviour {
+
+    public List<LevelAsset> mLevels;
+
+    void Start() {
+        
+    }
+}
