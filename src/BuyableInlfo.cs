@@ -7,6 +7,8 @@ using System.Globalization;
 [Serializable]
 public class BuyableInfo
 {
+    public enum PAGE_TYPE { POWERUP, UPGRADE, DESERT };
+
     public int mUuid;
     public int mParentUuid;
     public string mNameKey;

@@ -12,7 +12,6 @@ using UnityEngine.Events;
 
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
-using GameSparks.RT;
 using GameSparks.Core;
 using com.ootii.Messages;
 
@@ -224,7 +223,7 @@ public class Game : MonoBehaviour
         CurProfile.IncGold(mPlayerStat.GetGoldTiles());
         CurProfile.IncGold(mPlayerStat.GetGoldCoins());
 
-        if (CurProfile.mMode == Profile.MODES.M_TIME)
+        if (CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             if (mPlayerStat.GetTimeUsed() < CurProfile.GetTime(mLevel) || CurProfile.GetTime(mLevel) == 0)
             {
@@ -261,7 +260,7 @@ public class Game : MonoBehaviour
 
             for (int i = 0; i < mBuyableInfoList.GetNumItems(); ++i)
             {
-                Buyable buyable = mBuyableInfoList.GetItem(i);
+                BuyableInfo buyable = mBuyableInfoList.GetItem(i);
 
                 if (buyable.mMinLevel == CurProfile.mMaxLevel)
                 {
@@ -342,7 +341,7 @@ public class Game : MonoBehaviour
             mPlayerStat.IncTimeUsed(Time.deltaTime);
         }
 
-        if (CurProfile.mMode == Profile.MODES.M_TIME)
+        if (CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             if (mPlayerStat.GetTimeUsed() >= mLevelDatas[GetLevelOverride(mLevel)].mTime)
             {
@@ -1553,7 +1552,7 @@ public class Game : MonoBehaviour
 
         for (int i = 0; i < mProfile[mSettings.mCurProfileId].mPixieDustValue.Length; i++)
         {
-            if (i == 0)
+            if (i == (int)PowerupCursor.TYPE.T_SINGLE)
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.1f;
             }
@@ -1565,7 +1564,7 @@ public class Game : MonoBehaviour
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.05f;
             }
-            else if (i == 3)
+            else if (i == (int)PowerupCursor.TYPE.T_RANDOM)
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.05f;
             }
@@ -1774,7 +1773,7 @@ public class Game : MonoBehaviour
         switch ((PowerupCursor.TYPE)msg.Data)
         {
             case PowerupCursor.TYPE.T_SINGLE:
-                SetPixieValue(0, 0.0f);
+                SetPixieValue((int)PowerupCursor.TYPE.T_SINGLE, 0.0f);
                 break;
             case PowerupCursor.TYPE.T_WEB:
                 SetPixieValue(1, 0.0f);

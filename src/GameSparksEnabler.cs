@@ -1,9 +1,7 @@
 using UnityEngine;
 using GameSparks.Api;
-using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
-using GameSparks.RT;
 
 public class GameSparksEnabler : MonoBehaviour
 {

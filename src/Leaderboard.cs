@@ -64,7 +64,7 @@ public class Leaderboard : MonoBehaviour
 		}
 
 		// Seasons mode opens on the time board; every other mode opens on moves.
-		if (mGame.CurProfile.mMode == GameMode.SEASONS)
+		if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
 		{
 			mBestMoves = false;
 		}

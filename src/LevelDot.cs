@@ -62,7 +62,7 @@ public class LevelDot : MonoBehaviour {
 
         if(Game.Instance.CurProfile.mMode == Profile.MODES.M_MOVES)
             theHeader.ShowMoves();
-        else if(Game.Instance.CurProfile.mMode == Profile.MODES.M_TIME)
+        else if(Game.Instance.CurProfile.mMode == Profile.MODES.M_TIMED)
             theHeader.ShowTimes();
         else
             theHeader.HideGroups();

@@ -74,7 +74,7 @@ public class MenuBuyDialog : MenuBase
             {
                 continue;
             }
-            if (b.mType == BuyableInfo.PAGE_TYPE.POWERUP || b.mType == BuyableInfo.PAGE_TYPE.UPGRADE)
+            if ((BuyableInfo.PAGE_TYPE)b.mType == BuyableInfo.PAGE_TYPE.POWERUP || (BuyableInfo.PAGE_TYPE)b.mType == BuyableInfo.PAGE_TYPE.UPGRADE)
             {
                 if (mGame.GetProfile().GetMaxLevel() >= b.mMinLevel)
                 {
@@ -105,7 +105,7 @@ public class MenuBuyDialog : MenuBase
             {
                 continue;
             }
-            if (b.mType == BuyableInfo.PAGE_TYPE.DESERT)
+            if ((BuyableInfo.PAGE_TYPE)b.mType == BuyableInfo.PAGE_TYPE.DESERT)
             {
                 if (mGame.GetProfile().GetMaxLevel() >= b.mMinLevel)
                 {

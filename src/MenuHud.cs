@@ -104,7 +104,7 @@ public class MenuHud : MenuBase
         mTxtMode.text = string.Empty;
         mTxtModeValue.text = string.Empty;
 
-        if (mGame.CurProfile.mMode == Profile.MODES.M_TIME)
+        if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             mTxtMode.text = I2.Loc.LocalizationManager.GetTermTranslation("Time Left");
         }
@@ -333,7 +333,7 @@ public class MenuHud : MenuBase
     //---------------------------------------------------------
     void SetupStarDisplay()
     {
-        if (mGame.CurProfile.mMode == Profile.MODES.M_TIME)
+        if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             mTxtMode.text = I2.Loc.LocalizationManager.GetTermTranslation("Time Left");
 
@@ -399,7 +399,7 @@ public class MenuHud : MenuBase
             return;
         }
 
-        if (mGame.CurProfile.mMode == Profile.MODES.M_TIME)
+        if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
         {
 
                 float timeLeft = mGame.GetTimeLimit() - mGame.GetTimeUsed();
@@ -436,7 +436,7 @@ public class MenuHud : MenuBase
             mTxtScoreValue.RollTo(mGame.GetScore());
         }
         
-        if (mGame.CurProfile.mMode == Profile.MODES.M_TIME)
+        if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             float timeLeft = mGame.GetTimeLimit() - mGame.GetTimeUsed();
 

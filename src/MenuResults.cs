@@ -47,7 +47,7 @@ public class MenuResults : MenuBase
             mTxtHighScore.SetActive(false);
         }
         mTxtLevelScore.GetComponent<TickerText>().RollTo(mGame.GetScore());
-        if (mGame.CurProfile.mMode == Profile.MODES.M_SPEED)
+        if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
         {
             float time = mGame.GetTimeUsed();
             if (time < 0)

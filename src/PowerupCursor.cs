@@ -9,7 +9,8 @@ public class PowerupCursor : MonoBehaviour
         T_NONE,
         T_WEB,
         T_ROCK,
-        T_SINGLE
+        T_SINGLE,
+        T_RANDOM
     };
 
     public Transform mRoot;

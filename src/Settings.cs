@@ -5,6 +5,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 [System.Serializable]
 public class Settings
 {
+    public enum LANG { ENGLISH, FRENCH, ITALIAN, GERMAN, SPANISH, PORTUGESE, DUTCH };
+
 	public float mMusic;
 	public float mSounds;
 	public bool mFullscreen;

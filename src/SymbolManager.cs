@@ -92,7 +92,7 @@ public class SymbolManager : MonoBehaviour
         }
 
         // Clover has its own prefab, so no sprite or id is assigned to it here.
-        if(symId == (int)Symbol.SYM_IDS.Clover)
+        if(symId == (int)Symbol.SYM_IDS.S_BOTTOMFEEDER)
         {
             sym = Instantiate(mClover, mSymRoot);
         }

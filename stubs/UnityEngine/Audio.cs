@@ -1,0 +1,64 @@
+// Stand-in for the Unity engine's sound: AudioClip, AudioSource, AudioMixer (UnityEngine.Audio).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length = 1.0f;
+    }
+
+    /// <summary>Plays a clip for its length (printing its name); isPlaying meanwhile.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1.0f;
+        public float pitch = 1.0f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake;
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        double mEndsAt = -1.0;
+
+        public bool isPlaying { get { return mEndsAt >= 0.0 && (loop || Time.sTime < mEndsAt); } }
+
+        public void Play()
+        {
+            if (clip == null) return;
+            Begin(clip);
+        }
+
+        public void PlayOneShot(AudioClip c)
+        {
+            if (c != null) Begin(c);
+        }
+
+        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
+
+        void Begin(AudioClip c)
+        {
+            mEndsAt = Time.sTime + c.length;
+            System.Console.WriteLine("Sound: " + c.name);
+        }
+
+        public void Stop() { mEndsAt = -1.0; }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+
+    public class AudioMixer : Object
+    {
+        Dictionary<string, float> mValues = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value)
+        {
+            mValues[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value) { return mValues.TryGetValue(name, out value); }
+    }
+}
