@@ -93,6 +93,10 @@ static class Build
         {
             GameObject go = Go(name, parent, sParts[type]);
             Component c = go.AddComponent(type);
+            foreach (FieldInfo f in Fields(c))
+            {
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, go.GetComponent(f.FieldType));
+            }
             Fill(c, go.transform);
             return c;
         }
