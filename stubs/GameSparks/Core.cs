@@ -195,7 +195,7 @@ namespace GameSparks.Core
         void Stop();
     }
 
-    // Calls back once, at the first Update when the seconds of game time have passed.
+    // Calls back once, at the first Update when the seconds have passed (unscaled: a paused game still times out).
     public class GameSparksTimer : IGameSparksTimer
     {
         float mDue;
@@ -203,13 +203,13 @@ namespace GameSparks.Core
 
         public void Initialize(float seconds, Action elapsed)
         {
-            mDue = Time.time + seconds;
+            mDue = Time.realtimeSinceStartup + seconds;
             mElapsed = elapsed;
         }
 
         public void Update()
         {
-            if (mElapsed == null || Time.time < mDue) return;
+            if (mElapsed == null || Time.realtimeSinceStartup < mDue) return;
             Action elapsed = mElapsed;
             mElapsed = null;
             elapsed();
