@@ -250,11 +250,13 @@ static class Menus
             board.mLeaderboardEntries.Add(entry);
         }
         global::Build.Buttons(board, panel.transform, panel.transform);
+        Go("DebugSendScore", panel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(board.DebugSendScore);
         board.mBtnBestMoves = global::Build.Find(panel.transform, "BestMoves").GetComponent<Button>();
         board.mBtnBestTimes = global::Build.Find(panel.transform, "BestTime").GetComponent<Button>();
         board.mBtnTop10 = global::Build.Find(panel.transform, "Top25").GetComponent<Button>();
         board.mBtnMyScore = global::Build.Find(panel.transform, "MyScore").GetComponent<Button>();
         global::Build.Fill(board, panel.transform);
+        panel.SetActive(false);
     }
 
     static void Entry(EventTrigger trigger, EventTriggerType type, Action call)

@@ -63,7 +63,7 @@ public class Leaderboard : MonoBehaviour
 			mGame = GameObject.FindObjectOfType<Game>();
 		}
 
-		// Seasons mode opens on the time board; every other mode opens on moves.
+		// Timed mode opens on the time board; every other mode opens on moves.
 		if (mGame.CurProfile.mMode == Profile.MODES.M_TIMED)
 		{
 			mBestMoves = false;
