@@ -248,7 +248,7 @@ namespace GameSparks.Core
 
         public void Open()
         {
-            if (mUrl != GameSparksServer.URL || !GameSparksServer.Online)
+            if (mUrl != GameSparksServer.URL)
             {
                 mInbox.Enqueue(() => mError("cannot connect to " + mUrl));
                 return;

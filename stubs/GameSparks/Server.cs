@@ -14,9 +14,6 @@ namespace GameSparks.Server
         public const string URL = "inproc://gamesparks";
         const string FILE_NAME = "GameSparksServer.json";
 
-        // False when the environment variable GAME_SPARKS_OFFLINE is set: every connection is refused.
-        public static bool Online = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SPARKS_OFFLINE"));
-
         public class Connection
         {
             internal Action<string> mToClient;
