@@ -40,6 +40,7 @@ static class Menus
     {
         TextMeshProUGUI t = global::Build.Add<TextMeshProUGUI>(go);
         t.text = LocalizationManager.GetTermTranslation(term);
+        go.AddComponent<Localize>().mTerm = term;
         return t;
     }
 
@@ -98,6 +99,10 @@ static class Menus
                 GameObject hints = Go("Hints", canvas);
                 global::Build.Add<Toggle>(hints).isOn = game.GetSettings().mHints;
                 hints.GetComponent<Toggle>().onValueChanged.AddListener(options.OnHints);
+                foreach (string term in new[] { "Options", "Music", "Sounds", "Fullscreen", "Custom Cursor", "Language" }) Label(Go("Lbl" + term.Replace(" ", ""), canvas), term);
+                break;
+            case MenuConfirmDelete confirm:
+                Label(Go("LblConfirm", canvas), "Are you sure you want to delete this profile");
                 break;
             case MenuMap map:
                 MapScene(map, canvas);
@@ -145,7 +150,9 @@ static class Menus
             case MenuSpinningWheel wheel:
                 wheel.mTweenAnims = new List<DOTweenAnimation> { Tween(Go("Wheel", canvas)).GetComponent<DOTweenAnimation>() };
                 wheel.mSpinCurve = AnimationCurve.Linear(0, 0, 1, 1);
-                wheel.mSpinSpeed = 720.0f;
+                wheel.mSpinSpeed = 1.0f;
+                wheel.mSpinValues = new List<int> { 5, 10, 15, 20, 25, 30, 40, 50, 60, 70, 75, 80, 90, 100, 150, 200 };
+                for (int i = 0; i < 16; i++) wheel.mValues.Add(global::Build.Text("Value" + (i + 1), canvas));
                 wheel.mSpinTime = 3.0f;
                 wheel.mParticles = Go("Particles", canvas, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
                 Link(wheel, "mBtnSpin", "OnSpin", canvas);
@@ -172,6 +179,9 @@ static class Menus
                 Link(buy, "mBtnUpgrade", "OnUpgrades", canvas);
                 Link(buy, "mBtnDesert", "OnDeserts", canvas);
                 buy.mBuyablePrefab = BuyablePrefab();
+                buy.mNotEnoughGold = Go("NotEnoughGold", canvas);
+                buy.mNotEnoughGoldValue = global::Build.Text("NotEnoughGoldValue", buy.mNotEnoughGold.transform);
+                buy.mNotEnoughGold.SetActive(false);
                 break;
         }
     }
@@ -205,6 +215,10 @@ static class Menus
 
         GameObject header = Go("Header", canvas);
         Header h = header.AddComponent<Header>();
+        h.mMovesGroup = Go("MovesGroup", header.transform);
+        h.mTimesGroup = Go("TimesGroup", header.transform);
+        h.mMovesNum = global::Build.Text("MovesNum", h.mMovesGroup.transform);
+        h.mTimeNum = global::Build.Text("TimeNum", h.mTimesGroup.transform);
         global::Build.Fill(h, header.transform);
         header.SetActive(false);
 

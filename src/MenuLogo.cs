@@ -31,7 +31,7 @@ public class MenuLogo : MenuBase
         base.Activate();
             
         string slash = string.Empty;
-        slash = "\\";
+        slash = Path.DirectorySeparatorChar.ToString();
 
         if ( mLogosFromDisk.Count == 0)
         {

@@ -49,12 +49,15 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object { }
 
+    /// <summary>Keeps the exposed values; prints each change (what a user hears as a volume change).</summary>
     public class AudioMixer : Object
     {
         Dictionary<string, float> mValues = new Dictionary<string, float>();
 
         public bool SetFloat(string name, float value)
         {
+            float old;
+            if (!mValues.TryGetValue(name, out old) || old != value) System.Console.WriteLine("Mixer: " + name + " " + value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " dB");
             mValues[name] = value;
             return true;
         }
