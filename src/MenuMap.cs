@@ -150,6 +150,7 @@ public class MenuMap : MenuBase
         {
             mDotManager.SelectDot(mGame.CurProfile.GetMaxLevel(), false);
         }
+        mFromSpinner = false;
 
         UpdateProfile();
 

@@ -333,4 +333,45 @@ show
         Assert.Contains("> wait 1\n> click Dot2\nSound: SndSelect\n> click Bakery\nSound: ButtonClick\n> wait 1\nSound: BakeryMusic", run.Output);
         Assert.Contains("> click Map\nSound: ButtonClick\nSound: MenuMusic", run.Output);
     }
+
+    [Fact]
+    public void FirstStartTakesTheSystemsLanguageAndLaterStartsTheSavedOne()
+    {
+        string lang = Environment.GetEnvironmentVariable("LANG"), all = Environment.GetEnvironmentVariable("LC_ALL");
+        Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
+        Environment.SetEnvironmentVariable("LC_ALL", "fr_FR.UTF-8");
+        try
+        {
+            PlayerRun first = PlayerRun.Start("wait 5\nclick Start\nwait 1\nshow\n");
+            Assert.Contains("Player1Name: [Nouveau joueur]", first.Show(1));
+            PlayerRun saved = PlayerRun.Start(ToMain + "click OnProfiles\nshow\n", Saved(p => { }, s => s.mLanguageId = 0));
+            Assert.Contains("Player2Name: [New Player]", saved.Show(1));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANG", lang);
+            Environment.SetEnvironmentVariable("LC_ALL", all);
+        }
+    }
+
+    [Fact]
+    public void StoreAndBakeryOfferNothingBeforeAnItemIsUnlocked()
+    {
+        PlayerRun run = PlayerRun.Start(ToMap + "click Store\nwait 1\nclick BuyItems\nclick Map\nwait 1\nclick Bakery\nwait 1\nclick Buy\nshow\n", Saved(p => { }));
+        Assert.DoesNotContain("Exception", run.Output);
+        Assert.Contains("> click BuyItems\nError: no control BuyItems", run.Output);
+        Assert.Contains("> click Buy\nError: no control Buy\n", run.Output);
+        Assert.Contains("Menus: MenuBakery", run.Show(1));
+    }
+
+    [Fact]
+    public void TheMapKeepsTheDotChosenBeforeTheWheelOnlyUntilItOpensAgain()
+    {
+        string dir = Saved(p => { p.mMaxLevel = 2; p.mNumSpins = 1; });
+        PlayerRun run = PlayerRun.Start(ToMap + "click Dot1\nclick SpinWheel\nclick Spin\nwait 8\nshow\nclick Back\nwait 2\nclick Play\nwait 2\nshow\n", dir);
+        Assert.DoesNotContain("Exception", run.Output);
+        Assert.Contains("Menus: MenuMap", run.Show(1));
+        Assert.Contains("TxtLevelName: Level 1", run.Show(1));
+        Assert.Contains("TxtLevelName: Level 3", run.Show(2));
+    }
 }
