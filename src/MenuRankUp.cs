@@ -99,11 +99,9 @@ public class MenuRankUp : MenuBase
         mGame.ClearGame();
 
         MenuManager.Menu hud = MenuManager.FindMenu("MenuHUD");
-        // The HUD is removed before the story menu is pushed.
+        // The fade has pushed the story menu; the HUD under it is removed.
         MenuManager.PopMenu(hud);
 
         MenuMap.SetScroll(false);
-
-        MenuManager.PushMenu("MenuStory");
     }
 }

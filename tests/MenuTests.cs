@@ -374,4 +374,15 @@ show
         Assert.Contains("TxtLevelName: Level 1", run.Show(1));
         Assert.Contains("TxtLevelName: Level 3", run.Show(2));
     }
+
+    [Fact]
+    public void AStoryAfterALevelLeavesOnlyTheMapBehindIt()
+    {
+        string dir = Saved(p => { p.mOwnedUuids.Remove(1); p.mOwnedUuids.Add(9); p.mStars[5] = 2; p.mTalkDialog[1] = false; });
+        PlayerRun run = PlayerRun.Start(ToMap + "click Play\nwait 2\nclick Auto\nwait 40\nclick Ok\nwait 2\nshow\nclick Ok\nwait 2\nshow\nclick Back\nwait 2\nshow\n", dir);
+        Assert.DoesNotContain("Exception", run.Output);
+        Assert.Contains("Menus: MenuStory\n  TxtHeader: First Stars", run.Show(1));
+        Assert.Contains("Menus: MenuMap\n", run.Show(2));
+        Assert.StartsWith("> click Back\nSound: ButtonClick\n> wait 2\n> show\nMenus: MenuMain\n", run.After("click Back"));
+    }
 }
