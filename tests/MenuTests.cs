@@ -72,7 +72,7 @@ public class MenuTests
         {
             PlayerRun run = PlayerRun.Start("wait 5.5\nshow\nwait 2\nshow\n");
             Assert.DoesNotContain("Exception", run.Output);
-            Assert.Equal(1, Count(run.Output, "/Branding/Splash1.jpg"));
+            Assert.Equal(1, Count(run.Output, Path.Combine(branding, "Splash1.jpg")));
             Assert.Contains("Menus: MenuLogo", run.Show(1));
             Assert.Contains("Menus: MenuTitle", run.Show(2));
         }
