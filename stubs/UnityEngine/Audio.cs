@@ -20,6 +20,11 @@ namespace UnityEngine
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         double mEndsAt = -1.0;
 
+        void OnEnable()
+        {
+            if (playOnAwake) Play();
+        }
+
         public bool isPlaying { get { return mEndsAt >= 0.0 && (loop || Time.sTime < mEndsAt); } }
 
         public void Play()

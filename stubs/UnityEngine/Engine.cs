@@ -52,6 +52,15 @@ namespace UnityEngine
             RunDestroys();
         }
 
+        /// <summary>The player quits: every scene object is destroyed (OnDisable, OnDestroy), as when the engine closes.</summary>
+        public static void Shutdown()
+        {
+            foreach (GameObject go in sObjects.ToArray())
+            {
+                if (go.mTransform.mParent == null && go.InScene) DestroyNow(go);
+            }
+        }
+
         public static void Focus(bool focus)
         {
             foreach (Behaviour b in Live()) if (Runs(b)) Call(b, "OnApplicationFocus", focus);
