@@ -105,10 +105,16 @@ static class Menus
             case MenuHud hud:
                 hud.mAvatars = global::Build.Sprites("Avatar", 8);
                 hud.mButtonGrid = Tween(Go("ButtonGrid", canvas));
-                Link(hud, "mBtnSingleFull", "OnSingle", canvas);
-                Link(hud, "mBtnWebFull", "OnWeb", canvas);
-                Link(hud, "mBtnRockFull", "OnRock", canvas);
-                Link(hud, "mBtnBoltFull", "OnBolt", canvas);
+                string[] versions = { "mSingleVersion", "mKeyVersion", "mHammerVersion", "mRandomVersion" };
+                string[] powerups = { "Single", "Web", "Rock", "Bolt" };
+                for (int i = 0; i < 4; i++)
+                {
+                    // An owned power-up's slot holds its version and, while its meter is full, its button.
+                    GameObject slot = Go("Btn" + powerups[i], canvas);
+                    typeof(MenuHud).GetField("mBtn" + powerups[i]).SetValue(hud, slot);
+                    typeof(MenuHud).GetField(versions[i]).SetValue(hud, global::Build.Text(global::Build.Named(versions[i]), slot.transform));
+                    Link(hud, "mBtn" + powerups[i] + "Full", "On" + powerups[i], slot.transform);
+                }
                 hud.mBigCombo = Go("BigCombo", canvas);
                 hud.mBigCombo.SetActive(false);
                 hud.mTxtBigCombo = global::Build.Text("TxtBigCombo", hud.mBigCombo.transform);
@@ -123,6 +129,7 @@ static class Menus
                     GameObject go = Go(global::Build.Named(page), canvas);
                     go.SetActive(false);
                     typeof(MenuHud).GetField(page).SetValue(hud, go);
+                    if (page == "mPaused") global::Build.Text("TxtPaused", go.transform, "Paused");
                 }
                 break;
             case MenuPause pause:

@@ -343,14 +343,14 @@ public class Game : MonoBehaviour
 
         if (CurProfile.mMode == Profile.MODES.M_TIMED)
         {
-            if (mPlayerStat.GetTimeUsed() >= mLevelDatas[GetLevelOverride(mLevel)].mTime)
+            if (mPlayerStat.GetTimeUsed() >= GetTimeLimit())
             {
                 FailGameOver();
             }
         }
         else if (CurProfile.mMode == Profile.MODES.M_MOVES)
         {
-            if (mPlayerStat.GetMoves() >= mLevelDatas[GetLevelOverride(mLevel)].mMoves)
+            if (mPlayerStat.GetMoves() >= GetLevelMoves())
             {
                 FailGameOver();
             }

@@ -257,6 +257,5 @@ public class MenuResults : MenuBase
         MenuManager.Menu hudMenu = MenuManager.FindMenu("MenuHUD");
         MenuManager.PopMenu(hudMenu);
         MenuMap.SetScroll(false);
-    MenuManager.PushMenu("MenuStory");
     }
 }
