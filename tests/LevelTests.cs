@@ -73,7 +73,11 @@ public class LevelTests
         Assert.Matches(@"^ +1w .* 1w ", Row(show, 4));
         Assert.Matches(@" 4g +5g +2g ", Row(show, 8));
         Assert.Matches(@"^ +\. +\.", Row(show, 9));
-        Assert.Contains("Sound: SndReady\n", run.After("wait 1"));
+        string ready = run.After("click Play", 2);
+        ready = ready.Substring(0, ready.IndexOf("> show"));
+        Assert.Contains("Sound: SndReady\n", ready);
+        Assert.DoesNotContain("SndStart", ready);
+        Assert.Contains("Sound: SndStart\n> show", run.Output);
         Assert.Contains("TxtModeValue: 04:5", run.Show(2));
     }
 
@@ -252,5 +256,21 @@ public class LevelTests
         Assert.Contains("TxtGoldValue: 4\n", run.Show(1));
         Assert.Matches(@"TxtGoldValue: (1[4-9]|[2-9]\d)\n", run.Show(2));
         Assert.DoesNotContain(" 71 ", run.Show(2));
+    }
+
+    [Fact]
+    public void AVersionTwoPowerUpAlsoPopsTheFourNeighbours()
+    {
+        PlayerRun run = Play(5, Profile.MODES.M_RELAXED, "wait 5\nshow\nclick Rock\ntap 1 2\nwait 1\nshow\n", p =>
+        {
+            p.mOwnedUuids.AddRange(new[] { 12, 16 });
+            p.mPixieDustValue[(int)PowerupCursor.TYPE.T_ROCK] = 1;
+        });
+        Assert.DoesNotContain("Exception", run.Output);
+        Assert.Contains("HammerVersion: 2\n", run.Show(1));
+        Assert.Contains("TxtRocks: 8\n", run.Show(1));
+        Assert.Matches(@"^ +0 +0r +1 +0 ", Row(run.Show(1), 2));
+        Assert.Contains("> tap 1 2\nSound: BlockBreak\n" + string.Concat(Enumerable.Repeat("Sound: SndPop\n", 5)) + "> wait", run.Output);
+        Assert.Contains("TxtRocks: 7\n", run.Show(2));
     }
 }
