@@ -82,7 +82,6 @@ public class MenuItemNotification : MenuBase
         MenuManager.Menu hideMenu = MenuManager.FindMenu("MenuHUD");
         MenuManager.PopMenu(hideMenu);
         MenuMap.SetScroll( false);
-        MenuManager.PushMenu("MenuStory");
     }
     
     //---------------------------------------------------------------

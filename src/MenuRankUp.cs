@@ -99,11 +99,9 @@ public class MenuRankUp : MenuBase
         mGame.ClearGame();
 
         MenuManager.Menu hud = MenuManager.FindMenu("MenuHUD");
-        // The HUD is removed before the story menu is pushed.
+        // The HUD is removed; the fade has already pushed the story menu.
         MenuManager.PopMenu(hud);
 
         MenuMap.SetScroll(false);
-
-        MenuManager.PushMenu("MenuStory");
     }
 }

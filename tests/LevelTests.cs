@@ -228,19 +228,21 @@ public class LevelTests
     }
 
     [Theory]
-    [InlineData(100, 0, true, "MenuGameWinner")]
-    [InlineData(3, 0, true, "MenuItemNotification")]
-    [InlineData(1, 8, true, "MenuRankUp")]
-    [InlineData(1, 0, false, "MenuStory")]
-    public void OkOnTheResultsShowsWhatComesNextInOrder(int level, int stars, bool storySeen, string next)
+    [InlineData(100, 0, -1, "MenuGameWinner", "MenuMap")]
+    [InlineData(3, 0, 1, "MenuItemNotification", "MenuStory")]
+    [InlineData(1, 8, -1, "MenuRankUp", "MenuMap")]
+    [InlineData(33, 9, 5, "MenuRankUp", "MenuStory")]
+    [InlineData(1, 0, 1, "MenuStory", "MenuMap")]
+    public void OkOnTheResultsShowsWhatComesNextInOrder(int level, int stars, int storyUnseen, string next, string then)
     {
-        PlayerRun run = Play(level, Profile.MODES.M_TIMED, (level == 1 ? Tutorial1 : "") + "wait 4\nclick Auto\nwait 60\nclick Ok\nwait 2\nshow\n", p =>
+        PlayerRun run = Play(level, Profile.MODES.M_TIMED, (level == 1 ? Tutorial1 : "") + "wait 4\nclick Auto\nwait 60\nclick Ok\nwait 2\nshow\nclick Ok\nwait 2\nshow\n", p =>
         {
             p.mStars[50] = stars;
-            p.mTalkDialog[1] = storySeen;
+            if (storyUnseen >= 0) p.mTalkDialog[storyUnseen] = false;
         });
         Assert.DoesNotContain("Exception", run.Output);
         Assert.StartsWith("> show\nMenus: " + next + "\n", run.Show(1).Replace(", MenuHUD", ""));
+        Assert.StartsWith("> show\nMenus: " + then + "\n", run.Show(2));
     }
 
     [Fact]
