@@ -102,6 +102,7 @@ public class LevelTests
     {
         PlayerRun run = Play(1, Profile.MODES.M_RELAXED, Tutorial1 + "wait 4\ntap 1 3\ntap 2 3\nwait 2\nshow\ntap 1 5\ntap 1 5\nwait 2\nshow\n");
         Assert.DoesNotContain("Exception", run.Output);
+        Assert.DoesNotContain("Error", run.Output);
         Assert.Contains("TxtScoreValue: 20\n", run.Show(1));
         Assert.Matches(@"^ +2 +63 +0 +2 +4 +1 +0 ", Row(run.Show(1), 5));
         Assert.Contains("TxtScoreValue: 43\n", run.Show(2));
@@ -189,6 +190,7 @@ public class LevelTests
     {
         PlayerRun run = Play(1, Profile.MODES.M_TIMED, Tutorial1 + "wait 4\nclick Auto\nwait 30\nshow\nclick Ok\nwait 2\nshow\n");
         Assert.DoesNotContain("Exception", run.Output);
+        Assert.DoesNotContain("Error", run.Output);
         string results = run.Show(1);
         Assert.Contains("Menus: MenuResults, MenuHUD\n", results);
         Assert.Contains("TxtHighScore: New High Score!\n", results);
