@@ -35,6 +35,7 @@ static class Program
                 Console.WriteLine("Error: " + e.Message);
             }
         }
+        Engine.Shutdown();
         Console.WriteLine("Quit");
         return 0;
     }

@@ -52,7 +52,15 @@ static class Scenes
         for (int i = 0; i < 8; i++) audio.mAudioTracks.Add(Build.Go("Track" + i, audioGo.transform, typeof(AudioSource)).GetComponent<AudioSource>());
         for (int i = 0; i < audio.mSymbolPopped.Length; i++) audio.mSymbolPopped[i] = new AudioClip { name = "SymbolPopped" + i };
         roots.Add(audioGo);
-        roots.Add(Build.Go("MusicManager", null, typeof(MusicManager)));
+        // The menu music plays from the start on the primary source.
+        GameObject musicGo = Build.Go("MusicManager", null, typeof(MusicManager));
+        MusicManager music = musicGo.GetComponent<MusicManager>();
+        game.mMenuMusic = new AudioClip { name = "MenuMusic", length = 60.0f };
+        music.mPrimarySource = Build.Go("PrimarySource", musicGo.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+        music.mPrimarySource.clip = game.mMenuMusic;
+        music.mPrimarySource.loop = true;
+        music.mPrimarySource.playOnAwake = true;
+        roots.Add(musicGo);
 
         // The board: tile, symbol and border roots at one position, and the selection sprite.
         GameObject board = Build.Go("Board", null);
@@ -142,6 +150,7 @@ static class Scenes
                 JsonData v = data[i][f.Name];
                 f.SetValue(level, f.FieldType == typeof(string) ? (object)(string)v : Convert.ChangeType(v.ToString(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
+            level.mMusicClip = new AudioClip { name = "LevelMusic" + (i % 3 + 1), length = 60.0f };
             levels.Add(level);
         }
         return levels;

@@ -327,10 +327,10 @@ show
     public void SoundsPlayOnFreeTracksAndMusicFollowsTheMenus()
     {
         string dir = Saved(p => p.mMaxLevel = 2);
-        PlayerRun run = PlayerRun.Start(ToMap + "click Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nwait 1\nclick Dot2\nclick Bakery\nwait 1\nclick Map\nwait 1\n", dir);
+        PlayerRun run = PlayerRun.Start(ToMap + "click Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nwait 1\nclick Dot2\nclick Bakery\nwait 2\nclick Map\nwait 1\n", dir);
         Assert.DoesNotContain("Exception", run.Output);
         Assert.Equal(8, Count(run.After("click Dot1"), "Sound: SndSelect") - Count(run.After("wait 1"), "Sound: SndSelect"));
-        Assert.Contains("> wait 1\n> click Dot2\nSound: SndSelect\n> click Bakery\nSound: ButtonClick\n> wait 1\nSound: BakeryMusic", run.Output);
+        Assert.Contains("> wait 1\n> click Dot2\nSound: SndSelect\n> click Bakery\nSound: ButtonClick\n> wait 2\nSound: BakeryMusic", run.Output);
         Assert.Contains("> click Map\nSound: ButtonClick\nSound: MenuMusic", run.Output);
     }
 
