@@ -1079,7 +1079,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
@@ -1099,7 +1099,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
@@ -1118,7 +1118,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
@@ -1152,7 +1152,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1186,7 +1186,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1220,7 +1220,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1266,7 +1266,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1291,7 +1291,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1322,7 +1322,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }
@@ -1388,7 +1388,7 @@ public class Game : MonoBehaviour
 
         if (s.MyTile != null)
         {
-            s.MyTile.Pop();
+            s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
             mPlayerStat.IncScore(10);
         }

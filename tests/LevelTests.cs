@@ -110,6 +110,14 @@ public class LevelTests
     }
 
     [Fact]
+    public void ASwappedBombPopsItselfWithItsPattern()
+    {
+        PlayerRun run = Play(1, Profile.MODES.M_RELAXED, Tutorial1 + "wait 4\ntap 1 3\ntap 2 3\nwait 2\ntap 1 5\ntap 2 5\nwait 2\nshow\n");
+        Assert.DoesNotContain("Exception", run.Output);
+        Assert.DoesNotContain(" 63 ", run.Show(1));
+    }
+
+    [Fact]
     public void ClearingTheGoldTilesWinsAndRelaxedModeHasNoLimit()
     {
         PlayerRun run = Play(2, Profile.MODES.M_RELAXED, "wait 1\nclick TutorialPage2\nclick TutorialPage4\nclick TutorialPage5\nwait 200\nshow\nclick Auto\nwait 30\nshow\n");
