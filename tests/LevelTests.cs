@@ -241,11 +241,11 @@ public class LevelTests
     [InlineData(100, 0, -1, "MenuGameWinner", "MenuMap")]
     [InlineData(3, 0, 1, "MenuItemNotification", "MenuStory")]
     [InlineData(1, 8, -1, "MenuRankUp", "MenuMap")]
-    [InlineData(33, 9, 5, "MenuRankUp", "MenuStory")]
+    [InlineData(33, 10, 5, "MenuRankUp", "MenuStory")]
     [InlineData(1, 0, 1, "MenuStory", "MenuMap")]
     public void OkOnTheResultsShowsWhatComesNextInOrder(int level, int stars, int storyUnseen, string next, string then)
     {
-        PlayerRun run = Play(level, Profile.MODES.M_TIMED, (level == 1 ? Tutorial1 : "") + "wait 4\nclick Auto\nwait 60\nclick Ok\nwait 2\nshow\nclick Ok\nwait 2\nshow\n", p =>
+        PlayerRun run = Play(level, Profile.MODES.M_TIMED, (level == 1 ? Tutorial1 : "") + "wait 4\nclick Auto\nwait 180\nclick Ok\nwait 2\nshow\nclick Ok\nwait 2\nshow\n", p =>
         {
             p.mStars[50] = stars;
             if (storyUnseen >= 0) p.mTalkDialog[storyUnseen] = false;
