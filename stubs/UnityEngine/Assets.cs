@@ -97,14 +97,12 @@ namespace UnityEngine
         public Material material;
         public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -118,7 +116,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Font font;
         public int fontSize;
-        public float characterSize = 1.0f;
         public TextAnchor anchor;
     }
 
@@ -126,31 +123,11 @@ namespace UnityEngine
     {
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize = 5.0f;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float unit = 2.0f * orthographicSize / Screen.height;
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x - Screen.width / 2.0f) * unit, c.y + (p.y - Screen.height / 2.0f) * unit, p.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            float unit = 2.0f * orthographicSize / Screen.height;
-            Vector3 c = transform.position;
-            return new Vector3((p.x - c.x) / unit + Screen.width / 2.0f, (p.y - c.y) / unit + Screen.height / 2.0f, p.z);
-        }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public RenderMode renderMode;
     }
 
     public class CanvasGroup : Behaviour
@@ -165,7 +142,6 @@ namespace UnityEngine
     {
         public string lastTrigger;
         public void SetTrigger(string name) { lastTrigger = name; }
-        public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
     }
 
     public class ParticleSystem : Component
@@ -210,14 +186,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -13,11 +13,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1.0f;
-        public float pitch = 1.0f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         double mEndsAt = -1.0;
 
         void OnEnable()
@@ -52,8 +49,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
-
     /// <summary>Keeps the exposed values; prints each change (what a user hears as a volume change).</summary>
     public class AudioMixer : Object
     {

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        class Invocation { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        class Invocation { public MonoBehaviour owner; public string method; public double due; }
         class PendingDestroy { public Object obj; public double due; }
 
         internal static List<GameObject> sObjects = new List<GameObject>();
@@ -285,9 +285,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            sInvokes.Add(new Invocation { owner = owner, method = method, due = Time.sTime + time, repeat = repeat });
+            sInvokes.Add(new Invocation { owner = owner, method = method, due = Time.sTime + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -305,8 +305,8 @@ namespace UnityEngine
             foreach (Invocation i in sInvokes.ToArray())
             {
                 if (i.due > Time.sTime + 1e-6) continue;
-                if (i.repeat > 0.0f) i.due += i.repeat; else sInvokes.Remove(i);
-                if (i.owner.mDestroyed) { sInvokes.Remove(i); continue; }
+                sInvokes.Remove(i);
+                if (i.owner.mDestroyed) continue;
                 Call(i.owner, i.method, null);
             }
         }

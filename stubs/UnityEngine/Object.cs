@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return mName; } set { mName = value; } }
 
-        public int GetInstanceID() { return mId; }
-
         internal Object CloneShallow()
         {
             Object o = (Object)MemberwiseClone();
@@ -103,7 +101,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf { get { return mActiveSelf; } }
-        public bool isStatic { get; set; }
 
         public bool activeInHierarchy
         {
@@ -251,19 +248,13 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1.0f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class Coroutine

@@ -40,29 +40,25 @@ namespace UnityEngine
 
     public static class Input
     {
-        static HashSet<KeyCode> sHeld = new HashSet<KeyCode>(), sDown = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> sHeld = new HashSet<KeyCode>(), sDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
         public static bool anyKey { get { return sHeld.Count > 0; } }
-        public static bool anyKeyDown { get { return sDown.Count > 0; } }
         public static bool GetKey(KeyCode key) { return sHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return sUp.Contains(key); }
         public static bool GetMouseButton(int button) { return sHeld.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return sDown.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return sUp.Contains(KeyCode.Mouse0 + button); }
 
         /// <summary>The player presses (down) or releases (up) a key or mouse button (Mouse0..2) for the next frame.</summary>
         public static void SetKey(KeyCode key, bool held)
         {
             if (held && sHeld.Add(key)) sDown.Add(key);
-            if (!held && sHeld.Remove(key)) sUp.Add(key);
+            if (!held) sHeld.Remove(key);
         }
 
-        /// <summary>Called by the player after each frame: down and up last one frame.</summary>
+        /// <summary>Called by the player after each frame: a press lasts one frame.</summary>
         public static void EndFrame()
         {
             sDown.Clear();
-            sUp.Clear();
         }
     }
 
@@ -99,8 +95,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
-
-        public static bool isEditor { get { return false; } }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
@@ -152,7 +146,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) { Console.WriteLine(format, args); }
         public static void Break() { Console.WriteLine("Debug.Break"); }
     }
 

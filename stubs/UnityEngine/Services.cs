@@ -33,8 +33,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> mListeners = new List<Delegate>();
-        public void RemoveAllListeners() { mListeners.Clear(); }
-        public int GetListenerCount() { return mListeners.Count; }
     }
 
     [Serializable]
@@ -109,8 +107,6 @@ namespace UnityEngine
             }
             return sValues.ContainsKey(key) ? sValues[key] : null;
         }
-
-        public static bool HasKey(string key) { return Get(key) != null; }
 
         public static bool GetBool(string key, bool defaultValue = false)
         {

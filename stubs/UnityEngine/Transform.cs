@@ -52,18 +52,6 @@ namespace UnityEngine
             return null;
         }
 
-        public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (mParent == null) return;
-            mParent.mChildren.Remove(this);
-            mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
-        }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -92,7 +80,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -105,16 +92,8 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) { localPosition += localRotation * translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation; else Translate(translation);
-        }
 
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
-
-    public enum Space { World, Self }
 
     public sealed class RectTransform : Transform
     {
