@@ -14,11 +14,6 @@ namespace DG.Tweening
         bool mPlaying;
         bool mBackwards;
 
-        /// <summary>Seconds of the timeline played so far (0 rewound, duration at the end).</summary>
-        public float Elapsed { get { return mElapsed; } }
-        public bool IsPlaying { get { return mPlaying; } }
-        public bool IsBackwards { get { return mBackwards; } }
-
         void OnEnable()
         {
             if (autoPlay) DORestart();

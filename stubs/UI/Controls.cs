@@ -87,7 +87,6 @@ namespace UnityEngine.UI
             return Members().FindAll(t => t.isOn && t.isActiveAndEnabled);
         }
 
-        public bool AnyTogglesOn() { return Members().Exists(t => t.isOn); }
 
         internal bool AnyOtherOn(Toggle self) { return Members().Exists(t => t != self && t.isOn); }
 

@@ -4,30 +4,11 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public void Reset() { used = false; }
-    }
+    public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left, Right, Middle }
+    public class PointerEventData : BaseEventData { }
 
-        public InputButton button;
-        public Vector2 position;
-        public int pointerId = -1;
-        public int clickCount = 1;
-    }
-
-    public enum MoveDirection { Left, Up, Right, Down, None }
-
-    public class AxisEventData : BaseEventData
-    {
-        public Vector2 moveVector;
-        public MoveDirection moveDir = MoveDirection.None;
-    }
+    public class AxisEventData : BaseEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
