@@ -1,9 +1,38 @@
+using System.Collections.Generic;
 using System.Text;
+using I2.Loc;
 using Xunit;
 
-/// <summary>The shipped data: every level of Levels.json starts from the map and builds its board.</summary>
+/// <summary>The shipped data: the store's items with their texts in every language, and every level of Levels.json.</summary>
 public class DataTests
 {
+    [Fact]
+    public void EveryBuyableItemLoadsWithItsNameAndDescriptionInEveryLanguage()
+    {
+        BuyableInfoList list = BuyableInfoList.CreateFromResource("Databases/BuyableData");
+        HashSet<int> uuids = new HashSet<int>();
+        for (int i = 0; i < list.GetNumItems(); i++) uuids.Add(list.GetItem(i).mUuid);
+        for (int uuid = 1; uuid <= 18; uuid++) Assert.Contains(uuid, uuids);
+        Assert.Contains(list.mItems, b => (BuyableInfo.PAGE_TYPE)b.mType == BuyableInfo.PAGE_TYPE.DESERT);
+        try
+        {
+            foreach (string language in new[] { "English", "French", "Italian", "German", "Spanish", "Portuguese", "Dutch" })
+            {
+                LocalizationManager.CurrentLanguage = language;
+                foreach (BuyableInfo b in list.mItems)
+                {
+                    Assert.True(b.mPrice > 0 || b.mMinLevel == 0, "uuid " + b.mUuid);
+                    Assert.NotEqual(b.mNameKey, LocalizationManager.GetTermTranslation(b.mNameKey));
+                    Assert.NotEqual(b.mDescriptionKey, LocalizationManager.GetTermTranslation(b.mDescriptionKey));
+                }
+            }
+        }
+        finally
+        {
+            LocalizationManager.CurrentLanguage = "English";
+        }
+    }
+
     [Fact]
     public void EveryLevelStartsFromTheMapAndBuildsItsBoard()
     {
