@@ -12,23 +12,12 @@ public class LevelTests
     /// (Ann, stories seen, the mode given), then runs script.</summary>
     static PlayerRun Play(int level, Profile.MODES mode, string script, Action<Profile> setup = null, string remote = null)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        try
+        string dir = MenuTests.Saved(p =>
         {
-            Profile p = new Profile();
-            p.mProfName = "Ann";
-            p.mInUse = true;
-            for (int i = 0; i < p.mTalkDialog.Length; i++) p.mTalkDialog[i] = true;
             p.mMaxLevel = level - 1;
             p.mMode = mode;
             if (setup != null) setup(p);
-            p.Save(0);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        }
+        });
         string remoteFile = remote == null ? null : Path.Combine(dir, "remote.json");
         if (remote != null) File.WriteAllText(remoteFile, remote);
         return PlayerRun.Start("wait 10\nclick Start\nwait 1\nclick Play\nwait 2\nclick Play\n" + script, dir, remoteFile);
@@ -36,17 +25,7 @@ public class LevelTests
 
     static Profile Saved(PlayerRun run)
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", run.DataDir);
-        try
-        {
-            Profile p = new Profile();
-            p.Load(0);
-            return p;
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        }
+        return MenuTests.LoadProfile(run.DataDir, 0);
     }
 
     /// <summary>Board row r of a show.</summary>
