@@ -63,6 +63,7 @@ public class MenuItemNotification : MenuBase
         if ( mGame.GotNewRank())
         {
             MenuManager.PopMenu();
+            MenuRankUp.SetRank( mGame.CurProfile.CalcStars());
             MenuManager.PushMenu( "MenuRankUp");
             mGame.SetNewRank( false);            
         }

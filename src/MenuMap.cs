@@ -134,8 +134,6 @@ public class MenuMap : MenuBase
         mLevel.text = "" + (mGame.CurProfile.GetMaxLevel() + 1);
 
         mTxtSpinButton.text = "" + mGame.CurProfile.GetSpins();
-
-        base.Activate();
     }
 
     public override void Activate()

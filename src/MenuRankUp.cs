@@ -5,7 +5,7 @@ public class MenuRankUp : MenuBase
 {
     /// <summary>
     /// This is static so SetRank can be called before the menu instance starts; Start and the
-    /// language handler read it.
+    /// language handler read it, and Activate each time the menu is shown.
     /// </summary>
     public static int mNumStars;
     public TMPro.TextMeshProUGUI mTitle;
@@ -49,6 +49,8 @@ public class MenuRankUp : MenuBase
     public override void Activate()
     {
         base.Activate();
+
+        mTitle.text = mGame.GetRankStrByStars(mNumStars);
 
         // The int overload excludes the max, so this grants 1 to 5 spins. The profile is saved at
         // once.

@@ -230,6 +230,7 @@ public class MenuResults : MenuBase
         else if (mGame.GotNewRank())
         {
             MenuManager.PopMenu();
+            MenuRankUp.SetRank(newStars);
             MenuManager.PushMenu("MenuRankUp");
             mGame.SetNewRank(false);
         }

@@ -232,9 +232,10 @@ show
     public void ARankUpGivesSpinsThatTheWheelTurnsIntoGold()
     {
         string dir = Saved(p => { p.mOwnedUuids.Remove(1); p.mOwnedUuids.Add(9); p.mStars[5] = 3; p.mStars[6] = 3; p.mStars[7] = 3; p.mStars[8] = 1; });
-        PlayerRun run = PlayerRun.Start(ToMap + "click Play\nwait 2\nclick Auto\nwait 40\nclick Ok\nwait 1\nshow\nclick Ok\nwait 2\nshow\n", dir);
+        PlayerRun run = PlayerRun.Start(ToMap + "click Play\nwait 2\nclick Auto\nwait 40\nclick Ok\nwait 1\nshow\nclick Ok\nwait 2\nshow\nclick Back\nwait 2\nshow\n", dir);
         Assert.DoesNotContain("Exception", run.Output);
         Assert.Contains("Menus: MenuRankUp", run.Show(1));
+        Assert.Contains("Title: " + Regex.Match(run.Show(3), "RankName: (.*)\n").Groups[1].Value + "\n", run.Show(1));
         int spins = int.Parse(Regex.Match(run.Show(1), "Spins: You got ([1-5]) more spins?!").Groups[1].Value);
         Assert.Equal(spins, Number(run.Show(2), "TxtSpinButton"));
 
@@ -299,10 +300,12 @@ show
     public void ReachingAnItemsLevelShowsItsNoticeAfterTheResults()
     {
         string dir = Saved(p => { p.mOwnedUuids.Remove(1); p.mOwnedUuids.Add(9); p.mMaxLevel = 1; p.mMode = Profile.MODES.M_RELAXED; });
-        PlayerRun run = PlayerRun.Start(ToMap + "click Play\nwait 2\nclick Auto\nwait 40\nclick Ok\nwait 1\nshow\nclick Ok\nwait 2\nshow\n", dir);
+        PlayerRun run = PlayerRun.Start(ToMap + "click Play\nwait 2\nclick Auto\nwait 40\nclick Ok\nwait 1\nshow\nkey Escape\nwait 2\nshow\nclick Play\nwait 2\nshow\n", dir);
         Assert.DoesNotContain("Exception", run.Output);
         Assert.Contains("Menus: MenuItemNotification, MenuHUD\n  TxtName: Hammer\n  TxtDesc: Breaks a rock of your choice.", run.Show(1));
-        Assert.Contains("Menus: MenuMap", run.Show(2));
+        Assert.Contains("Menus: MenuMap\n", run.Show(2));
+        Assert.StartsWith("> show\nMenus: MenuHUD\n", run.Show(3));
+        Assert.Contains("TxtLevel: Level 3\n", run.Show(3));
     }
 
     [Fact]
