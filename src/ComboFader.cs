@@ -10,6 +10,8 @@ public class ComboFader : MonoBehaviour
 
     public void OnFadeStart() {
         mTextObj.alpha = 1f;
+        // The fade below lowers the renderer's alpha, so that is brought back too.
+        mTextObj.CrossFadeAlpha(1f, 0f, true);
         StartCoroutine(OnFadeOut());
     }
 

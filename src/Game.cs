@@ -56,6 +56,7 @@ public class Game : MonoBehaviour
     private int mLevel;
     private bool mIsSwapping;
     private bool mIsRunning;
+    private bool mIsFailing;
     private bool mAuto;
     private int mStarsObtained;
     private bool mGotNewRank;
@@ -141,6 +142,7 @@ public class Game : MonoBehaviour
         mLevelOverrides = new int[200];
         mTimeReqOverrides = new float[200];
         mMoveReqOverrides = new int[200];
+        HandleRemoteUpdate();
 
         RemoteSettings.Updated += HandleRemoteUpdate;
     }
@@ -199,6 +201,8 @@ public class Game : MonoBehaviour
 
     void OnDestroy()
     {
+        if (_instance != this) return;
+
         for (int i = 0; i < 5; ++i)
         {
             mProfile[i].Save(i);
@@ -215,6 +219,10 @@ public class Game : MonoBehaviour
         MessageDispatcher.RemoveListener("TILE_ROCK_DESTROYED", OnTileRockDestroyed, true);
         MessageDispatcher.RemoveListener("TILE_GOLD_DESTROYED", OnTileGoldDestroyed, true);
         MessageDispatcher.RemoveListener("POWERUP_USED", OnPowerUpUsed, true);
+        MessageDispatcher.RemoveListener("GAME_ON", OnGameOn, true);
+        MessageDispatcher.RemoveListener("STARS_AWARD", OnStarsAwarded, true);
+        RemoteSettings.Updated -= HandleRemoteUpdate;
+        GS.GameSparksAvailable -= GsServiceHandler;
     }
 
     public void UpdateProfileFromStats()
@@ -327,7 +335,7 @@ public class Game : MonoBehaviour
 
     void Update()
     {
-        if (!mIsRunning) return;
+        if (!mIsRunning || mIsFailing) return;
         mTimeSinceLastMatch += Time.deltaTime;
 
         if (mTimeSinceLastMatch > 5.0f && mMatchMultiplier > 45)
@@ -398,9 +406,9 @@ public class Game : MonoBehaviour
     {
         if (TileManager.Instance == null) return null;
 
-        List<Symbol> possibles = new List<Symbol>();
         while (true)
         {
+            List<Symbol> possibles = new List<Symbol>();
             int i = UnityEngine.Random.Range(0, Globals.MAX_ROW);
             int j = UnityEngine.Random.Range(0, Globals.MAX_COL);
 
@@ -437,7 +445,8 @@ public class Game : MonoBehaviour
 
     private void FailGameOver()
     {
-        mIsRunning = false;
+        // The game keeps counting until the board settles; only Update stops.
+        mIsFailing = true;
         Globals.AllowInput = false;
 
         StartCoroutine(CoFailGameOver());
@@ -460,8 +469,9 @@ public class Game : MonoBehaviour
             yield return new WaitForSeconds(1.0f);
         }
 
-        if (!DoCheckForGameOver())
+        if (mIsRunning && !DoCheckForGameOver())
         {
+            mIsRunning = false;
             MessageDispatcher.SendMessage("GAME_END");
             MenuManager.PushMenu("MenuFail");
         }
@@ -1154,7 +1164,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
 
         Tile t;
@@ -1188,7 +1198,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
         Tile t = tm.GetNeighborUpRt(curTile);
         PopTileFromSpecial(t);
@@ -1222,7 +1232,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
         Tile t = tm.GetNeighborUpRt(curTile);
         PopTileFromSpecial(t);
@@ -1268,7 +1278,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
 
         Tile t = tm.GetNeighborLt(curTile);
@@ -1293,7 +1303,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
 
         Tile t = tm.GetNeighborLt(curTile);
@@ -1324,7 +1334,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
 
         Tile t = tm.GetNeighborUp(curTile);
@@ -1390,7 +1400,7 @@ public class Game : MonoBehaviour
         {
             s.MyTile.Pop(true);
             BlipManager.Instance.SpawnBlip(s.transform.position, 10, mMatchMultiplier);
-            mPlayerStat.IncScore(10);
+            mPlayerStat.IncScore(10 * mMatchMultiplier);
         }
 
         Tile t = tm.GetNeighborUp(curTile);
@@ -1461,7 +1471,7 @@ public class Game : MonoBehaviour
             {
                 t.Pop();
                 BlipManager.Instance.SpawnBlip(t.MySymbol.transform.position, 10, mMatchMultiplier);
-                mPlayerStat.IncScore(10);
+                mPlayerStat.IncScore(10 * mMatchMultiplier);
                 return;
             }
         }
@@ -1469,7 +1479,7 @@ public class Game : MonoBehaviour
         if (t.MySymbol != null)
         {
             BlipManager.Instance.SpawnBlip(t.MySymbol.transform.position, 1, mMatchMultiplier);
-            mPlayerStat.IncScore(1);
+            mPlayerStat.IncScore(mMatchMultiplier);
         }
     }
 
@@ -1581,11 +1591,12 @@ public class Game : MonoBehaviour
         mGameRoot.SetActive(false);
     }
 
-    public bool IsGameRunning() { return mIsRunning; }
+    public bool IsGameRunning() { return mIsRunning && !mIsFailing; }
 
     void OnGameStarted(IMessage msg)
     {
         mIsRunning = true;
+        mIsFailing = false;
         mStarsObtained = 0;
 
         mEvaluator = FindObjectOfType<Evaluator>();

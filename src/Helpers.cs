@@ -9,7 +9,7 @@ public class Helpers : MonoBehaviour
 	public static string AddCommas(string str) {
 		int n = 0;
 		if(int.TryParse(str, out n))
-			return string.Format("{0:#,#}", n).Replace("٬", ",");
+			return string.Format("{0:#,0}", n).Replace("٬", ",");
 		return str;
 	}
 	

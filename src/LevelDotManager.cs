@@ -33,11 +33,11 @@ public class LevelDotManager : MonoBehaviour {
             LevelDot dot = child.GetComponent<LevelDot>();
             if(dot == null)
                 continue;
-            dot.SetId(i);
+            dot.SetId(mDots.IndexOf(dot));
 
-            if(profile.mMaxLevel > i) {
-                dot.SetOpen(profile.GetStars(i));
-            }else if(profile.mMaxLevel == i) {
+            if(profile.mMaxLevel > dot.mId) {
+                dot.SetOpen(profile.GetStars(dot.mId));
+            }else if(profile.mMaxLevel == dot.mId) {
                 dot.SetMax();
                 dot.Highlight(false);
             }else {

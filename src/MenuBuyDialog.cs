@@ -191,6 +191,7 @@ public class MenuBuyDialog : MenuBase
 
     IEnumerator CoBack()
     {
+        Deactivate();
         mDlgRoot.GetComponent<DOTweenAnimation>().DOPlayBackwards();
         yield return new WaitForSeconds(1);
         DestroyItems();

@@ -129,6 +129,7 @@ public class MenuHud : MenuBase
     void OnDestroy()
     {
         MessageDispatcher.RemoveListener("GAME_START", OnGameStarted, true);
+        MessageDispatcher.RemoveListener("BIG_COMBO", OnBigCombo, true);
     }
 
     //-------------------------------------------------------------------------

@@ -189,13 +189,13 @@ public class MenuMap : MenuBase
             return;
         }
 
-        mSelected = true;
-
         if (!dot.IsUnlocked())
         {
             AudioManager.Instance.PlayError();
             return;
         }
+
+        mSelected = true;
 
         AudioManager.Instance.PlayButtonClick();
 

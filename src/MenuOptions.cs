@@ -57,6 +57,8 @@ public class MenuOptions : MenuBase
 
     IEnumerator CoBack()
     {
+        Deactivate();
+
         if (mGame.IsGameRunning())
         {
             Globals.AllowInput = true;

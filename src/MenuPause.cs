@@ -87,6 +87,8 @@ public class MenuPause : MenuBase
 
     private IEnumerator CoBack()
     {
+        Deactivate();
+
         // Input comes back only if a game is running. The 0.5s wait gives the reversed dialog
         // tween time to play before the menu is popped.
         if (mGame.IsGameRunning() == true)

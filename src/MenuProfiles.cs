@@ -90,6 +90,8 @@ public class MenuProfiles : MenuBase
 
     IEnumerator CoBack()
     {
+        Deactivate();
+
         // Start anim
         mDlgRoot.GetComponent<DOTweenAnimation>().DOPlayBackwards();
 

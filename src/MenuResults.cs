@@ -61,7 +61,7 @@ public class MenuResults : MenuBase
             Debug.Log("leaderboard ready: " + mGame.IsLeaderboardReady());
             if (mGame.IsLeaderboardAllowed() && mGame.IsLeaderboardReady())
             {
-                Debug.Log("leaderboard data: " + mGame.GetLevelId() + 1 + ";" + mGame.CurProfile.mProfName + ";" + time + ";" + mGame.CurProfile.mAvatarId + ";" + mGame.GetScore());
+                Debug.Log("leaderboard data: " + (mGame.GetLevelId() + 1) + ";" + mGame.CurProfile.mProfName + ";" + time + ";" + mGame.CurProfile.mAvatarId + ";" + mGame.GetScore());
                 new GameSparks.Api.Requests.LogEventRequest_LEADERBOARD_TIMES()
                     .Set_LEVEL(mGame.GetLevelId() + 1)
                     .Set_NAME(mGame.CurProfile.mProfName)
@@ -239,6 +239,7 @@ public class MenuResults : MenuBase
             bool needsStory = mGame.NeedShowStory("MenuMap", FadeComplete);
             if (needsStory)
             {
+                mGame.SaveProfile();
                 return;
             }
             MenuManager.FadeToMenu(string.Empty, () =>

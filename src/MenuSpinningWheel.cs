@@ -65,6 +65,13 @@ public class MenuSpinningWheel : MenuBase
 
     public void OnClose()
     {
+        // A close during a spin is ignored, so that spin's prize is not lost, and so is a second
+        // close (a click, or the close after the last spin) once the window is closing.
+        if (mSpinning || !IsActive())
+        {
+            return;
+        }
+
         AudioManager.Instance.PlayButtonClick();
 
         // Gold from every spin accumulates in mTotGold and is only credited to the profile on
@@ -78,6 +85,8 @@ public class MenuSpinningWheel : MenuBase
 
     IEnumerator CoCloseWindow()
     {
+        Deactivate();
+
         // Close dialog window
         foreach (var tween in mTweenAnims)
         {

@@ -26,7 +26,8 @@ public class MusicManager : MonoBehaviour
 
     public void CrossFadeTo(AudioClip clip)
     {
-        if (mCurrentSource.clip == clip)
+        // While a crossfade runs, the other source holds the clip that will be heard.
+        if (mCurrentSource.clip == clip && !(mCurrentSource == mPrimarySource ? mSecondarySource : mPrimarySource).isPlaying)
         {
             return;
         }

@@ -40,6 +40,11 @@ public class PowerupCursor : MonoBehaviour
         MessageDispatcher.AddListener("GAME_START", OnGameStarted, true);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("GAME_START", OnGameStarted, true);
+    }
+
     void OnGameStarted(IMessage msg)
     {
         mIsRunning = true;

@@ -226,8 +226,20 @@ public class Profile
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new SaveDataBinder( typeof(Profile), typeof(Profile.MODES), typeof(List<int>) );
         FileStream file = File.Open(Application.persistentDataPath + "/playerData" + profileId + ".dat", FileMode.Open);
-        Profile data = bf.Deserialize(file) as Profile;
-        file.Close();
+        Profile data;
+        try
+        {
+            data = bf.Deserialize(file) as Profile;
+        }
+        catch (SerializationException)
+        {
+            // A damaged file leaves the slot as a new profile.
+            return;
+        }
+        finally
+        {
+            file.Close();
+        }
 
         mProfName = data.mProfName;
         mMaxLevel = data.mMaxLevel;

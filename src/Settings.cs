@@ -54,7 +54,15 @@ public class Settings
 		if( File.Exists( Application.persistentDataPath + "/settings.dat" ) )
 		{
 			FileStream file = File.Open(Application.persistentDataPath + "/settings.dat", FileMode.Open);
-			Settings data = bf.Deserialize(file) as Settings;
+			// A damaged file leaves the defaults in place.
+			Settings data = this;
+			try
+			{
+				data = bf.Deserialize(file) as Settings;
+			}
+			catch (System.Runtime.Serialization.SerializationException)
+			{
+			}
 			file.Close();
 
             mFullscreen = data.mFullscreen;

@@ -22,13 +22,14 @@ public class TeleType2 : MonoBehaviour
     // -------------------------------------------------------------------------------------------------------------
     private void OnDestroy()
     {
-        StopCoroutine(mCoroutine);
+        if (mCoroutine != null) StopCoroutine(mCoroutine);
     }
     // -------------------------------------------------------------------------------------------------------------
     public void SetText(string msg)
     {
         mTxtObj.text = msg;
         mTxtObj.maxVisibleCharacters = 1;
+        if (mCoroutine != null) StopCoroutine(mCoroutine);
         mCoroutine = StartCoroutine(CoShowChars());
     }
     // -------------------------------------------------------------------------------------------------------------

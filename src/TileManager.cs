@@ -120,8 +120,8 @@ public class TileManager : MonoBehaviour
         for (int slice = 0; slice < rows + cols - 1; ++slice)
         {
             /* endpoints */
-            int z1 = slice < cols ? 0 : slice - cols + 1;
-            int z2 = slice < rows ? 0 : slice - rows + 1;
+            int z1 = slice < rows ? 0 : slice - rows + 1;
+            int z2 = slice < cols ? 0 : slice - cols + 1;
 
             /* upward slice */
             for (int a = slice - z2; a >= z1; --a)

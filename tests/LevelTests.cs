@@ -84,7 +84,7 @@ public class LevelTests
         Assert.DoesNotContain("Error", run.Output);
         Assert.Contains("TxtScoreValue: 20\n", run.Show(1));
         Assert.Matches(@"^ +2 +63 +0 +2 +4 +1 +0 ", Row(run.Show(1), 5));
-        Assert.Contains("TxtScoreValue: 43\n", run.Show(2));
+        Assert.Contains("TxtScoreValue: 66\n", run.Show(2));
         Assert.DoesNotContain(" 63 ", run.Show(2));
     }
 
@@ -170,6 +170,9 @@ public class LevelTests
         Assert.StartsWith("> show\nMenus: MenuHUD\n", run.Show(8));
         Assert.Contains("Analytics: Level Quit level id=2\n", run.Output);
         Assert.Contains("Menus: MenuMain\n", run.Show(9));
+
+        PlayerRun twice = Play(3, Profile.MODES.M_TIMED, "wait 5\nclick Pause\nclick Resume\nclick Resume\nwait 1\nshow\n");
+        Assert.StartsWith("> show\nMenus: MenuHUD\n", twice.Show(1));
     }
 
     [Fact]
@@ -199,11 +202,16 @@ public class LevelTests
     [Fact]
     public void FailShowsWhenTheMovesRunOutAndOkGoesToTheMainMenu()
     {
-        PlayerRun run = Play(3, Profile.MODES.M_MOVES, "wait 4\nclick Auto\nwait 30\nshow\nclick Ok\nwait 2\nshow\n");
+        PlayerRun run = Play(10, Profile.MODES.M_MOVES, "wait 4\nclick Auto\nwait 100\nshow\nclick Ok\nwait 2\nshow\n");
         Assert.DoesNotContain("Exception", run.Output);
         Assert.Contains("Menus: MenuFail, MenuHUD\n", run.Show(1));
-        Assert.Contains("Analytics: Level Failed level id=2\n", run.Output);
+        Assert.Contains("Analytics: Level Failed level id=9\n", run.Output);
         Assert.Contains("Menus: MenuMain\n", run.Show(2));
+
+        // The pops of the last move's cascade still count: here they clear the last gold tile.
+        PlayerRun last = Play(2, Profile.MODES.M_MOVES, "wait 1\nclick TutorialPage2\nclick TutorialPage4\nclick TutorialPage5\nwait 4\nclick Auto\nwait 40\nshow\n", null, "{\"Level1MoveReq\": 25}");
+        Assert.Contains("Menus: MenuResults, MenuHUD\n", last.Show(1));
+        Assert.Contains("TxtCompleted: Completed in 25 Moves\n", last.Show(1));
     }
 
     [Theory]

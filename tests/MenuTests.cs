@@ -125,6 +125,14 @@ wait 1
         PlayerRun again = PlayerRun.Start("wait 5\nclick Start\nwait 1\nshow\n", run.DataDir);
         Assert.Contains("Menus: MenuProfiles, MenuTitle", again.Show(1));
         Assert.Contains("Player1Name: Ann - Level 1\n  Player2Name: [New Player]", again.Show(1));
+
+        // Damaged saves leave the defaults and a new profile in their place.
+        File.WriteAllText(Path.Combine(run.DataDir, "settings.dat"), "damaged");
+        File.WriteAllText(Path.Combine(run.DataDir, "playerData0.dat"), "damaged");
+        PlayerRun damaged = PlayerRun.Start("wait 5\nclick Start\nwait 1\nshow\nkey Escape\nkey Escape\nwait 1\nshow\n", run.DataDir);
+        Assert.DoesNotContain("Exception", damaged.Output);
+        Assert.Contains("Player1Name: [New Player]\n", damaged.Show(1));
+        Assert.StartsWith("> show\nMenus: MenuTitle\n", damaged.Show(2));
     }
 
     [Fact]
@@ -178,9 +186,10 @@ wait 1
         Settings s = LoadSettings(dir);
         Assert.Equal(new object[] { 0.5f, 0.0f, 3, false, false, false }, new object[] { s.mMusic, s.mSounds, s.mLanguageId, s.mFullscreen, s.mCustomCursor, s.mHints });
 
-        PlayerRun again = PlayerRun.Start(ToMain + "click Options\nshow\n", dir);
+        PlayerRun again = PlayerRun.Start(ToMain + "click Options\nshow\nkey Escape\nkey Escape\nwait 1\nshow\n", dir);
         Assert.StartsWith("Mixer: MusicVolume -6.0 dB", again.Output.Substring(again.Output.IndexOf("Mixer")));
         Assert.Contains("LblMusic: Musik", again.Show(1));
+        Assert.StartsWith("> show\nMenus: MenuMain\n", again.Show(2));
     }
 
     [Fact]
@@ -239,7 +248,7 @@ show
         int spins = int.Parse(Regex.Match(run.Show(1), "Spins: You got ([1-5]) more spins?!").Groups[1].Value);
         Assert.Equal(spins, Number(run.Show(2), "TxtSpinButton"));
 
-        PlayerRun wheel = PlayerRun.Start(ToMap + "click SpinWheel\nclick Spin\nwait 4\nshow\nclick Close\nwait 2\nshow\nclick SpinWheel\nclick Spin\nwait 4\nshow\nwait 4\nshow\n", Saved(p => { p.mGold = 50; p.mNumSpins = 2; }));
+        PlayerRun wheel = PlayerRun.Start(ToMap + "click SpinWheel\nclick Spin\nwait 4\nshow\nclick Close\nclick Close\nwait 2\nshow\nclick SpinWheel\nclick Spin\nclick Close\nwait 4\nshow\nwait 4\nshow\n", Saved(p => { p.mGold = 50; p.mNumSpins = 2; }));
         Assert.DoesNotContain("Exception", wheel.Output);
         int first = Number(wheel.Show(1), "GoldValue");
         Assert.Contains("SpinsValue: 1", wheel.Show(1));
@@ -280,6 +289,14 @@ wait 1.5
 click Map
 wait 1
 show
+click Store
+wait 1
+click BuyItems
+wait 1
+key Escape
+key Escape
+wait 1.5
+show
 ", dir);
         Assert.DoesNotContain("Exception", run.Output);
         string list = run.Show(1);
@@ -291,6 +308,7 @@ show
         Assert.Contains("Error: no control CamLeft", run.Output);
         Assert.Contains("Menus: MenuBuyDialog, MenuBakery", run.Show(4));
         Assert.Contains("Menus: MenuMap", run.Show(5));
+        Assert.StartsWith("> show\nMenus: MenuStore\n", run.Show(6));
         Profile saved = LoadProfile(dir, 0);
         Assert.Equal(150, saved.mGold);
         Assert.Equal(new[] { 1, 11, 3 }, saved.mOwnedUuids.ToArray());
@@ -330,11 +348,13 @@ show
     public void SoundsPlayOnFreeTracksAndMusicFollowsTheMenus()
     {
         string dir = Saved(p => p.mMaxLevel = 2);
-        PlayerRun run = PlayerRun.Start(ToMap + "click Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nwait 1\nclick Dot2\nclick Bakery\nwait 2\nclick Map\nwait 1\n", dir);
+        PlayerRun run = PlayerRun.Start(ToMap + "click Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nclick Dot2\nclick Dot1\nwait 1\nclick Dot2\nclick Bakery\nwait 2\nclick Map\nwait 1\nclick Bakery\nwait 0.5\nclick Map\nwait 1\n", dir);
         Assert.DoesNotContain("Exception", run.Output);
         Assert.Equal(8, Count(run.After("click Dot1"), "Sound: SndSelect") - Count(run.After("wait 1"), "Sound: SndSelect"));
         Assert.Contains("> wait 1\n> click Dot2\nSound: SndSelect\n> click Bakery\nSound: ButtonClick\n> wait 2\nSound: BakeryMusic", run.Output);
-        Assert.Contains("> click Map\nSound: ButtonClick\nSound: MenuMusic", run.Output);
+        Assert.StartsWith("> click Map\nSound: ButtonClick\nSound: MenuMusic", run.After("click Map"));
+        // Back before the bakery's music has faded in: the menu music comes back all the same.
+        Assert.StartsWith("> wait 0.5\nSound: BakeryMusic\n> click Map\nSound: ButtonClick\nSound: MenuMusic", run.After("wait 0.5"));
     }
 
     [Fact]
