@@ -335,7 +335,7 @@ public class Game : MonoBehaviour
 
     void Update()
     {
-        if (!mIsRunning || mIsFailing) return;
+        if (!IsGameRunning()) return;
         mTimeSinceLastMatch += Time.deltaTime;
 
         if (mTimeSinceLastMatch > 5.0f && mMatchMultiplier > 45)

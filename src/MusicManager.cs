@@ -26,12 +26,6 @@ public class MusicManager : MonoBehaviour
 
     public void CrossFadeTo(AudioClip clip)
     {
-        // While a crossfade runs, the other source holds the clip that will be heard.
-        if (mCurrentSource.clip == clip && !(mCurrentSource == mPrimarySource ? mSecondarySource : mPrimarySource).isPlaying)
-        {
-            return;
-        }
-
         AudioSource newSource = null;
 
         // Get which one to switch to
@@ -42,6 +36,12 @@ public class MusicManager : MonoBehaviour
         else
         {
             newSource = mPrimarySource;
+        }
+
+        // While a crossfade runs, the other source holds the clip that will be heard.
+        if (mCurrentSource.clip == clip && !newSource.isPlaying)
+        {
+            return;
         }
 
         // Set it up
