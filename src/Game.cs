@@ -179,11 +179,11 @@ public class Game : MonoBehaviour
     {
         for (int i = 0; i < 100; ++i)
         {
-            int levelOveride = RemoteSettings.GetInt("Level" + i, i);
+            int levelOverride = RemoteSettings.GetInt("Level" + i, i);
             float timeReqOverride = RemoteSettings.GetFloat("Level" + i + "TimeReq", -1);
             int moveReqOverride = RemoteSettings.GetInt("Level" + i + "MoveReq", -1);
 
-            mLevelOverrides[i] = levelOveride;
+            mLevelOverrides[i] = levelOverride;
             mTimeReqOverrides[i] = timeReqOverride;
             mMoveReqOverrides[i] = moveReqOverride;
         }
@@ -524,11 +524,11 @@ public class Game : MonoBehaviour
     {
         bool match = false;
         Tile neighbor;
-        GameObject gameObject = (msg.Data as GameObject);
+        GameObject symbolObject = (msg.Data as GameObject);
 
         if (mIsSwapping) return;
 
-        Symbol symHovered = gameObject.GetComponent<Symbol>();
+        Symbol symHovered = symbolObject.GetComponent<Symbol>();
         if (mSymbolSelected != null)
         {
             Tile myTile = mSymbolSelected.GetComponent<Symbol>().MyTile;
@@ -574,11 +574,11 @@ public class Game : MonoBehaviour
     {
         bool match = false;
         Tile neighbor;
-        GameObject gameObject = (msg.Data as GameObject);
+        GameObject symbolObject = (msg.Data as GameObject);
 
         if (mIsSwapping) return;
 
-        Symbol symSelected = gameObject.GetComponent<Symbol>();
+        Symbol symSelected = symbolObject.GetComponent<Symbol>();
         if (mSymbolSelected != null)
         {
             Tile myTile = mSymbolSelected.GetComponent<Symbol>().MyTile;
@@ -620,11 +620,11 @@ public class Game : MonoBehaviour
         }
         else
         {
-            Vector3 newPos = gameObject.transform.position;
+            Vector3 newPos = symbolObject.transform.position;
             mSelectionHighlight.transform.position = newPos;
             mSelectionHighlight.enabled = true;
 
-            mSymbolSelected = gameObject;
+            mSymbolSelected = symbolObject;
         }
     }
 
@@ -642,7 +642,7 @@ public class Game : MonoBehaviour
         primary.SetLayerTop(true);
         secondary.SetLayerTop(false);
 
-        Vector3 pimaryPos = primary.transform.position;
+        Vector3 primaryPos = primary.transform.position;
         Vector3 secondaryPos = secondary.transform.position;
 
         const float time = 0.2f;
@@ -652,12 +652,12 @@ public class Game : MonoBehaviour
         while (accumTime < time)
         {
             accumTime += Time.deltaTime;
-            tmp = Vector3.Lerp(pimaryPos, secondaryPos, accumTime / time);
+            tmp = Vector3.Lerp(primaryPos, secondaryPos, accumTime / time);
             tmp.z = 0;
             primary.transform.position = tmp;
 
 
-            tmp = Vector3.Lerp(secondaryPos, pimaryPos, accumTime / time);
+            tmp = Vector3.Lerp(secondaryPos, primaryPos, accumTime / time);
             tmp.z = 0;
             secondary.transform.position = tmp;
 
@@ -701,13 +701,13 @@ public class Game : MonoBehaviour
                 if (primary.IsPopping() || secondary.IsPopping())
                     accumTime = time;
 
-                tmp = Vector3.Lerp(secondaryPos, pimaryPos, accumTime / time);
+                tmp = Vector3.Lerp(secondaryPos, primaryPos, accumTime / time);
                 tmp.z = 0;
 
                 if (primary == null) Debug.Break();
                 primary.transform.position = tmp;
 
-                tmp = Vector3.Lerp(pimaryPos, secondaryPos, accumTime / time);
+                tmp = Vector3.Lerp(primaryPos, secondaryPos, accumTime / time);
                 tmp.z = 0;
 
                 if (secondary == null) Debug.Break();
@@ -862,14 +862,14 @@ public class Game : MonoBehaviour
 
     private Symbol CheckForPossibleMove()
     {
-        Symbol remember;
+        Symbol matchAhead;
         if (TileManager.Instance == null) return null;
 
         // Keep track of what we're looking for
         Symbol.SYM_IDS targetId = Symbol.SYM_IDS.S_EMPTY;
         Tile[,] tiles = TileManager.Instance.mTileGrid;
         Symbol s;
-        Symbol scheck1, scheck2, scheck3;
+        Symbol matchSame, matchUp, matchDn;
         int symbolCount = 0;
 
         for (int j = 0; j < Globals.MAX_ROW; ++j)
@@ -881,13 +881,13 @@ public class Game : MonoBehaviour
                 {
                     if (symbolCount == 2)
                     {
-                        scheck1 = GetMatch(i - 3, j, targetId);
-                        scheck2 = GetMatch(i - 3, j - 1, targetId);
-                        scheck3 = GetMatch(i - 3, j + 1, targetId);
+                        matchSame = GetMatch(i - 3, j, targetId);
+                        matchUp = GetMatch(i - 3, j - 1, targetId);
+                        matchDn = GetMatch(i - 3, j + 1, targetId);
 
-                        if (scheck1 != null) return scheck1;
-                        if (scheck2 != null) return scheck2;
-                        if (scheck3 != null) return scheck3;
+                        if (matchSame != null) return matchSame;
+                        if (matchUp != null) return matchUp;
+                        if (matchDn != null) return matchDn;
                     }
                     symbolCount = 0;
                     continue;
@@ -898,13 +898,13 @@ public class Game : MonoBehaviour
                 {
                     if (symbolCount == 2)
                     {
-                        scheck1 = GetMatch(i - 3, j, targetId);
-                        scheck2 = GetMatch(i - 3, j - 1, targetId);
-                        scheck3 = GetMatch(i - 3, j + 1, targetId);
+                        matchSame = GetMatch(i - 3, j, targetId);
+                        matchUp = GetMatch(i - 3, j - 1, targetId);
+                        matchDn = GetMatch(i - 3, j + 1, targetId);
 
-                        if (scheck1 != null) return scheck1;
-                        if (scheck2 != null) return scheck2;
-                        if (scheck3 != null) return scheck3;
+                        if (matchSame != null) return matchSame;
+                        if (matchUp != null) return matchUp;
+                        if (matchDn != null) return matchDn;
                     }
                     symbolCount = 0;
                     continue;
@@ -914,13 +914,13 @@ public class Game : MonoBehaviour
                 {
                     if (symbolCount == 2)
                     {
-                        scheck1 = GetMatch(i - 3, j, targetId);
-                        scheck2 = GetMatch(i - 3, j - 1, targetId);
-                        scheck3 = GetMatch(i - 3, j + 1, targetId);
+                        matchSame = GetMatch(i - 3, j, targetId);
+                        matchUp = GetMatch(i - 3, j - 1, targetId);
+                        matchDn = GetMatch(i - 3, j + 1, targetId);
 
-                        if (scheck1 != null) return scheck1;
-                        if (scheck2 != null) return scheck2;
-                        if (scheck3 != null) return scheck3;
+                        if (matchSame != null) return matchSame;
+                        if (matchUp != null) return matchUp;
+                        if (matchDn != null) return matchDn;
                     }
                     symbolCount = 0;
                     continue;
@@ -934,21 +934,21 @@ public class Game : MonoBehaviour
                 {
                     if (symbolCount == 2)
                     {
-                        scheck1 = GetMatch(i - 3, j, targetId);
-                        scheck2 = GetMatch(i - 3, j - 1, targetId);
-                        scheck3 = GetMatch(i - 3, j + 1, targetId);
+                        matchSame = GetMatch(i - 3, j, targetId);
+                        matchUp = GetMatch(i - 3, j - 1, targetId);
+                        matchDn = GetMatch(i - 3, j + 1, targetId);
 
-                        if (scheck1 != null) return scheck1;
-                        if (scheck2 != null) return scheck2;
-                        if (scheck3 != null) return scheck3;
+                        if (matchSame != null) return matchSame;
+                        if (matchUp != null) return matchUp;
+                        if (matchDn != null) return matchDn;
 
-                        remember = GetMatch(i + 1, j, targetId);
-                        scheck2 = GetMatch(i, j - 1, targetId);
-                        scheck3 = GetMatch(i, j + 1, targetId);
+                        matchAhead = GetMatch(i + 1, j, targetId);
+                        matchUp = GetMatch(i, j - 1, targetId);
+                        matchDn = GetMatch(i, j + 1, targetId);
 
-                        if (remember != null) return remember;
-                        if (scheck2 != null) return scheck2;
-                        if (scheck3 != null) return scheck3;
+                        if (matchAhead != null) return matchAhead;
+                        if (matchUp != null) return matchUp;
+                        if (matchDn != null) return matchDn;
                     }
                     symbolCount = 1;
                 }

@@ -334,22 +334,22 @@ public class Leaderboard : MonoBehaviour
 	public void DebugSendScore()
 	{
 		// Sends fixed sample moves and time scores for level 1 under the current profile's name.
-		var mBestMovesReq = new LogEventRequest_LEADERBOARD_MOVES();
-		mBestMovesReq.Set_LEVEL(1);
-		mBestMovesReq.Set_NAME(mGame.CurProfile.mProfName);
-		mBestMovesReq.Set_MOVES(111);
-		mBestMovesReq.Set_ICONID(2);
-		mBestMovesReq.Set_SCORE(111);
+		var bestMovesReq = new LogEventRequest_LEADERBOARD_MOVES();
+		bestMovesReq.Set_LEVEL(1);
+		bestMovesReq.Set_NAME(mGame.CurProfile.mProfName);
+		bestMovesReq.Set_MOVES(111);
+		bestMovesReq.Set_ICONID(2);
+		bestMovesReq.Set_SCORE(111);
 	
-		mBestMovesReq.Send(OnLeaderboardResponse);
+		bestMovesReq.Send(OnLeaderboardResponse);
 
-		var mBestTimesReq = new LogEventRequest_LEADERBOARD_TIMES();
-		mBestTimesReq.Set_LEVEL(1);
-		mBestTimesReq.Set_NAME(mGame.CurProfile.mProfName);
-		mBestTimesReq.Set_TIME(120); 
-		mBestTimesReq.Set_ICONID(3);
-		mBestTimesReq.Set_SCORE(120);
-		mBestTimesReq.Send(OnLeaderboardResponse);
+		var bestTimesReq = new LogEventRequest_LEADERBOARD_TIMES();
+		bestTimesReq.Set_LEVEL(1);
+		bestTimesReq.Set_NAME(mGame.CurProfile.mProfName);
+		bestTimesReq.Set_TIME(120); 
+		bestTimesReq.Set_ICONID(3);
+		bestTimesReq.Set_SCORE(120);
+		bestTimesReq.Send(OnLeaderboardResponse);
 	}
 
 	void OnLeaderboardResponse(LogEventResponse obj)

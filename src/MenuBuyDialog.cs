@@ -212,8 +212,8 @@ public class MenuBuyDialog : MenuBase
         {
             return null;
         }
-        var spritesheet = Resources.LoadAll<Sprite>(spriteSheet);
-        foreach (var sheetSprite in spritesheet)
+        var sprites = Resources.LoadAll<Sprite>(spriteSheet);
+        foreach (var sheetSprite in sprites)
         {
             if (sheetSprite.name == sprite)
             {

@@ -77,19 +77,19 @@ public class MenuLogo : MenuBase
                     }
                 }
             
-                int num = 2;
+                int splashNumber = 2;
                 while( fileData != null)
                 {
                     fileData = null;
                 
-                    if ( File.Exists(logoPath + slash + "Branding" + slash + "Splash" + num + ".jpg"))
+                    if ( File.Exists(logoPath + slash + "Branding" + slash + "Splash" + splashNumber + ".jpg"))
                     {
-                        fileData = File.ReadAllBytes(logoPath + slash + "Branding" + slash + "Splash" + num + ".jpg");
+                        fileData = File.ReadAllBytes(logoPath + slash + "Branding" + slash + "Splash" + splashNumber + ".jpg");
                     }
 
-                    if ( File.Exists(logoPath + slash + "Branding" + slash + "Splash" + num + ".png"))
+                    if ( File.Exists(logoPath + slash + "Branding" + slash + "Splash" + splashNumber + ".png"))
                     {
-                        fileData = File.ReadAllBytes(logoPath + slash + "Branding" + slash + "Splash" + num + ".png");
+                        fileData = File.ReadAllBytes(logoPath + slash + "Branding" + slash + "Splash" + splashNumber + ".png");
                     }
 
                     if ( fileData != null)
@@ -106,9 +106,9 @@ public class MenuLogo : MenuBase
                         break;
                     }
 
-                    num++;
+                    splashNumber++;
 
-                    if ( num > 9)
+                    if ( splashNumber > 9)
                     {
                         break;
                     }

@@ -91,18 +91,18 @@ public class MenuMap : MenuBase
 
         if (IsActive())
         {
-            float mDuration = 4.0f;
+            float duration = 4.0f;
 
-            if (mTimeToScroll < mDuration)
+            if (mTimeToScroll < duration)
             {
                 mTimeToScroll += Time.deltaTime;
 
-                if (mTimeToScroll > mDuration)
+                if (mTimeToScroll > duration)
                 {
-                    mTimeToScroll = mDuration;
+                    mTimeToScroll = duration;
                 }
 
-                mScrollRect.verticalNormalizedPosition = Mathf.Lerp(mInitPos, mDotManager.GetSelectedDot().mNormalizedVertScroll, mScrollingCurve.Evaluate(mTimeToScroll / mDuration));
+                mScrollRect.verticalNormalizedPosition = Mathf.Lerp(mInitPos, mDotManager.GetSelectedDot().mNormalizedVertScroll, mScrollingCurve.Evaluate(mTimeToScroll / duration));
             }
         }
     }
@@ -112,14 +112,14 @@ public class MenuMap : MenuBase
         // Refresh profile
         mName.text = mGame.CurProfile.mProfName;
 
-        int num = 0;
+        int totStars = 0;
 
         for(int i = 0; i < 100; ++i)
         {
-            num += mGame.CurProfile.GetStars(i);
+            totStars += mGame.CurProfile.GetStars(i);
         }
 
-        mStars.text = Helpers.AddCommas(num) + "/" + (100 * 3);
+        mStars.text = Helpers.AddCommas(totStars) + "/" + (100 * 3);
         
         // Gold
         if (mGame.CurProfile.mGold == 0)

@@ -16,7 +16,7 @@ public class MenuStore : MenuBase
 
         mBuyableInfoList = BuyableInfoList.CreateFromResource("Databases/BuyableData");
 
-        bool flag = false;
+        bool bEnableBuyButton = false;
 
         for (int i = 0; i < mBuyableInfoList.GetNumItems(); ++i)
         {
@@ -24,11 +24,11 @@ public class MenuStore : MenuBase
 
             if(!mGame.GetProfile().HasItem(info.mUuid) && mGame.GetProfile().mMaxLevel >= info.mMinLevel)
             {
-                flag = true;
+                bEnableBuyButton = true;
             }
         }
 
-        if(flag)
+        if(bEnableBuyButton)
         {
             mBtnBuyItems.SetActive(true);
             mNoItems.SetActive(false);
