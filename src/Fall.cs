@@ -89,9 +89,7 @@ public class Fall : MonoBehaviour {
 			{
 				mNewPos.y -= mVelocity.y * dt; 
 
-				Fall otherFalling = sym.GetComponent<Fall>();
-
-				mVelocity.y = otherFalling.GetVelocity ();
+				mVelocity.y = sym.GetComponent<Fall>().GetVelocity ();
 			}
 
             Tile tile = TileManager.Instance.FindTileByPos(mNewPos);

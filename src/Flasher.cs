@@ -19,6 +19,6 @@ public class Flasher : MonoBehaviour {
 		mScale.y = mOffsetScale + mMaxScale * Mathf.Sin(Time.time * mSpeed);
 		mScale.z = 1.0f;
 		
-		this.transform.transform.localScale = mScale;
+		this.transform.localScale = mScale;
 	}
 }

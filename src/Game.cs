@@ -620,8 +620,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            Vector3 newPos = symbolObject.transform.position;
-            mSelectionHighlight.transform.position = newPos;
+            mSelectionHighlight.transform.position = symbolObject.transform.position;
             mSelectionHighlight.enabled = true;
 
             mSymbolSelected = symbolObject;
@@ -1082,9 +1081,6 @@ public class Game : MonoBehaviour
 
     private void PopSpecialMoney1(Symbol s)
     {
-        TileManager tm = TileManager.Instance;
-        Tile curTile = s.MyTile;
-
         ProcessScoreMultiplier();
 
         if (s.MyTile != null)
@@ -1102,9 +1098,6 @@ public class Game : MonoBehaviour
 
     private void PopSpecialMoney2(Symbol s)
     {
-        TileManager tm = TileManager.Instance;
-        Tile curTile = s.MyTile;
-
         ProcessScoreMultiplier();
 
         if (s.MyTile != null)
@@ -1122,7 +1115,6 @@ public class Game : MonoBehaviour
     private void PopSpecialRandom1(Symbol s)
     {
         TileManager tm = TileManager.Instance;
-        Tile curTile = s.MyTile;
 
         ProcessScoreMultiplier();
 
@@ -1156,7 +1148,6 @@ public class Game : MonoBehaviour
     private void PopSpecialRandom2(Symbol s)
     {
         TileManager tm = TileManager.Instance;
-        Tile curTile = s.MyTile;
 
         ProcessScoreMultiplier();
 
@@ -1520,8 +1511,7 @@ public class Game : MonoBehaviour
         if (!mIsRunning) return;
 
         Symbol s = msg.Data as Symbol;
-        AudioClip c = s.GetPopSound();
-        AudioManager.Instance.PlaySymbolPopped(c);
+        AudioManager.Instance.PlaySymbolPopped(s.GetPopSound());
 
         mPlayerStat.IncSymbol((int)s.mSymbolId);
 
@@ -1797,8 +1787,7 @@ public class Game : MonoBehaviour
 
     public void OnStarsAwarded(IMessage msg)
     {
-        int numStars = (int)msg.Data;
-        mStarsObtained = numStars;
+        mStarsObtained = (int)msg.Data;
     }
 
     public Profile GetProfile()
@@ -1852,9 +1841,7 @@ public class Game : MonoBehaviour
 
     private float DecibelToLinear(float dB)
     {
-        float linear = Mathf.Pow(10.0f, dB / 20.0f);
-
-        return linear;
+        return Mathf.Pow(10.0f, dB / 20.0f);
     }
 
 

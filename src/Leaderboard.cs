@@ -225,7 +225,7 @@ public class Leaderboard : MonoBehaviour
 
 		// The raw JSON is parsed so the custom NAME, MOVES, TIME, SCORE and ICONID fields can be
 		// read.
-		JsonData jd = JsonMapper.ToObject(((GSTypedResponse)obj).JSONString);
+		JsonData jd = JsonMapper.ToObject(obj.JSONString);
 
 		int count = jd["data"].Count;
 		for (int i = 0; i < count; i++)
@@ -277,7 +277,7 @@ public class Leaderboard : MonoBehaviour
 			return;
 		}
 
-		JsonData jd = JsonMapper.ToObject(((GSTypedResponse)obj).JSONString);
+		JsonData jd = JsonMapper.ToObject(obj.JSONString);
 
 		int count = jd["data"].Count;
 		for (int i = 0; i < count; i++)

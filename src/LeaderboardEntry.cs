@@ -36,10 +36,9 @@ public class LeaderboardEntry : MonoBehaviour
             // Only minutes and seconds are shown, so whole hours drop out: 3725 seconds shows as
             // 02:05.
             var t = TimeSpan.FromSeconds(movesortime);
-            string answer = string.Format("{0:D2}:{1:D2}",
+            mMovesOrTime.text = string.Format("{0:D2}:{1:D2}",
                                     t.Minutes,
                                     t.Seconds);
-            mMovesOrTime.text = answer;
         }
 
         mScore.text = Helpers.AddCommas(score);

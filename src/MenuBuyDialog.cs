@@ -167,8 +167,7 @@ public class MenuBuyDialog : MenuBase
         });
             AudioManager.Instance.PlayOnce(mSndFail);
             int goldNeeded = buyableInfo.mPrice - mGame.GetProfile().mGold;
-            string text = LocalizationManager.GetTermTranslation("NotEnoughGold").Replace("[AMOUNT]", goldNeeded.ToString());
-            mNotEnoughGoldValue.text = text;
+            mNotEnoughGoldValue.text = LocalizationManager.GetTermTranslation("NotEnoughGold").Replace("[AMOUNT]", goldNeeded.ToString());
             mNotEnoughGold.SetActive(true);
         }
     }

@@ -353,9 +353,9 @@ public class MenuHud : MenuBase
             mTxtMode.text = I2.Loc.LocalizationManager.GetTermTranslation("Moves Left");
       
             int max = mGame.GetLevelMoves();
-            int two = (int)((float)max * 0.72f);
-            int one = (int)((float)max * 0.4f);
-            int zero = (int)((float)max * 0.10f);
+            int two = (int)(max * 0.72f);
+            int one = (int)(max * 0.4f);
+            int zero = (int)(max * 0.10f);
 
             mStarDisplay.SetThresholds( mGame.GetLevelMoves(), two, one, zero, false);
             mStarDisplay.gameObject.SetActive( true);
@@ -411,9 +411,7 @@ public class MenuHud : MenuBase
                 }
 
                 System.TimeSpan t = System.TimeSpan.FromSeconds(timeLeft);
-                string answer = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds );
-
-                mTxtModeValue.text = answer;
+                mTxtModeValue.text = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds );
 
         }
         

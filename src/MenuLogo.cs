@@ -30,8 +30,7 @@ public class MenuLogo : MenuBase
         mRunning = true;
         base.Activate();
             
-        string slash = string.Empty;
-        slash = Path.DirectorySeparatorChar.ToString();
+        string slash = Path.DirectorySeparatorChar.ToString();
 
         if ( mLogosFromDisk.Count == 0)
         {

@@ -116,13 +116,13 @@ public class MenuProfiles : MenuBase
 
         if (mGame.GetProfile(id).mInUse)
         {
-            mBtnDelete.gameObject.SetActive(true);
-            mBtnCreate.gameObject.SetActive(false);
+            mBtnDelete.SetActive(true);
+            mBtnCreate.SetActive(false);
         }
         else
         {
-            mBtnDelete.gameObject.SetActive(false);
-            mBtnCreate.gameObject.SetActive(true);
+            mBtnDelete.SetActive(false);
+            mBtnCreate.SetActive(true);
         }
     }
 }

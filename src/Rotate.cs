@@ -15,6 +15,6 @@ public class Rotate : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		transform.transform.rotation = Quaternion.Euler( 0, 0, mOffsetAngle + mMaxRot*Mathf.Sin(Time.time*mSpeed) );
+		transform.rotation = Quaternion.Euler( 0, 0, mOffsetAngle + mMaxRot*Mathf.Sin(Time.time*mSpeed) );
 	}
 }

@@ -172,9 +172,9 @@ public class StarDisplay : MonoBehaviour
             ts = TimeSpan.FromSeconds(threshold3);
             var fmt3 = String.Format("{0:D2}:{1:D2}", ts.Minutes, ts.Seconds);
             
-            mLevel1Text.text = fmt1.ToString();
-            mLevel2Text.text = fmt2.ToString();
-            mLevel3Text.text = fmt3.ToString();
+            mLevel1Text.text = fmt1;
+            mLevel2Text.text = fmt2;
+            mLevel3Text.text = fmt3;
         }
         else
         {

@@ -231,7 +231,7 @@ public class Symbol : MonoBehaviour
 
     IEnumerator PopAnimate ()
     {
-        GameObject explosion = (GameObject)Instantiate (mPrefabExplosion, transform.position, Quaternion.identity);
+        Instantiate (mPrefabExplosion, transform.position, Quaternion.identity);
         transform.DOScale (1.5f, 0.1f);
         yield return new WaitForSeconds (0.1f);
         transform.DOScale (0.1f, 0.3f);

@@ -58,7 +58,7 @@ public class TickerText : MonoBehaviour
 
         // The value is truncated to an int and the text is redrawn only when it changes. Rolling 0
         // to 100 over 0.25 s shows 40 at 0.1 s.
-        int disp = (int)Mathf.Lerp(mStart, mTarget, (float)mCurTime / mTimeToRoll);
+        int disp = (int)Mathf.Lerp(mStart, mTarget, mCurTime / mTimeToRoll);
         if((int)mCurrent != disp)
         {
             mCurrent = disp;

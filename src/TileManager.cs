@@ -312,7 +312,7 @@ public class TileManager : MonoBehaviour
                         t.MySymbol.MyTile = t;
 
                         // Only a locked value of exactly 1 makes the cell gold.
-                        t.SetIsGold(lockedValue == 1 ? true : false);
+                        t.SetIsGold(lockedValue == 1);
 
                         t.IsRock(rockedValue);
 
