@@ -61,42 +61,42 @@ public class DebugLanguageChanger : MonoBehaviour
     void SetLanguage(int langId) {
         game.GetSettings().mLanguageId = langId;
 
-        switch (langId) {
-            case 0:
+        switch ((Settings.LANG)langId) {
+            case Settings.LANG.ENGLISH:
                 {
                     game.SetLanguage("English");
                 }
                 break;
-            case 1:
+            case Settings.LANG.FRENCH:
                 {
                     game.SetLanguage("French");
                 }
                 break;
-            case 2:
+            case Settings.LANG.ITALIAN:
                 {
                     game.SetLanguage("Italian");
                 }
                 break;
 
-            case 3:
+            case Settings.LANG.GERMAN:
                 {
                     game.SetLanguage("German");
                 }
                 break;
 
-            case 4:
+            case Settings.LANG.SPANISH:
                 {
                     game.SetLanguage("Spanish");
                 }
                 break;
 
-            case 5:
+            case Settings.LANG.PORTUGESE:
                 {
                     game.SetLanguage("Portuguese");
                 }
                 break;
 
-            case 6:
+            case Settings.LANG.DUTCH:
                 {
                     game.SetLanguage("Dutch");
                 }

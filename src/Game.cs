@@ -128,7 +128,7 @@ public class Game : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         mPlayerStat = GetComponent<PlayerStat>();
 
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < mProfile.Length; ++i)
         {
             mProfile[i] = new Profile();
             mProfile[i].Load(i);
@@ -203,7 +203,7 @@ public class Game : MonoBehaviour
     {
         if (_instance != this) return;
 
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < mProfile.Length; ++i)
         {
             mProfile[i].Save(i);
         }
@@ -1131,7 +1131,7 @@ public class Game : MonoBehaviour
             for (int j = 0; j < 10; ++j)
             {
 
-                t = tm.mTileGrid[UnityEngine.Random.Range(0, 13), UnityEngine.Random.Range(0, 10)];
+                t = tm.mTileGrid[UnityEngine.Random.Range(0, Globals.MAX_COL), UnityEngine.Random.Range(0, Globals.MAX_ROW)];
                 if (t != null)
                 {
                     PopTileFromSpecial(t);
@@ -1164,7 +1164,7 @@ public class Game : MonoBehaviour
             for (int j = 0; j < 10; ++j)
             {
 
-                t = tm.mTileGrid[UnityEngine.Random.Range(0, 13), UnityEngine.Random.Range(0, 10)];
+                t = tm.mTileGrid[UnityEngine.Random.Range(0, Globals.MAX_COL), UnityEngine.Random.Range(0, Globals.MAX_ROW)];
                 if (t != null)
                 {
                     PopTileFromSpecial(t);
@@ -1556,11 +1556,11 @@ public class Game : MonoBehaviour
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.1f;
             }
-            else if (i == 1)
+            else if (i == (int)PowerupCursor.TYPE.T_WEB)
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.075f;
             }
-            else if (i == 2)
+            else if (i == (int)PowerupCursor.TYPE.T_ROCK)
             {
                 mProfile[mSettings.mCurProfileId].mPixieDustValue[i] += 0.05f;
             }
@@ -1777,10 +1777,10 @@ public class Game : MonoBehaviour
                 SetPixieValue((int)PowerupCursor.TYPE.T_SINGLE, 0.0f);
                 break;
             case PowerupCursor.TYPE.T_WEB:
-                SetPixieValue(1, 0.0f);
+                SetPixieValue((int)PowerupCursor.TYPE.T_WEB, 0.0f);
                 break;
             case PowerupCursor.TYPE.T_ROCK:
-                SetPixieValue(2, 0.0f);
+                SetPixieValue((int)PowerupCursor.TYPE.T_ROCK, 0.0f);
                 break;
         }
     }

@@ -34,15 +34,15 @@ public class LocalizeScale : MonoBehaviour
     {
         // Ids 0 to 6 map to the fields below; any other id leaves the size as last set. Example:
         // 36 with mGerman 0.8 gives 28.8.
-        switch (mGame.GetSettings().mLanguageId)
+        switch ((Settings.LANG)mGame.GetSettings().mLanguageId)
         {
-            case 0: mTxtMeshPro.fontSize = mOrigSize * mEnglish; break;
-            case 1: mTxtMeshPro.fontSize = mOrigSize * mFrench; break;
-            case 2: mTxtMeshPro.fontSize = mOrigSize * mItalian; break;
-            case 3: mTxtMeshPro.fontSize = mOrigSize * mGerman; break;
-            case 4: mTxtMeshPro.fontSize = mOrigSize * mSpanish; break;
-            case 5: mTxtMeshPro.fontSize = mOrigSize * mPortuguese; break;
-            case 6: mTxtMeshPro.fontSize = mOrigSize * mDutch; break;
+            case Settings.LANG.ENGLISH: mTxtMeshPro.fontSize = mOrigSize * mEnglish; break;
+            case Settings.LANG.FRENCH: mTxtMeshPro.fontSize = mOrigSize * mFrench; break;
+            case Settings.LANG.ITALIAN: mTxtMeshPro.fontSize = mOrigSize * mItalian; break;
+            case Settings.LANG.GERMAN: mTxtMeshPro.fontSize = mOrigSize * mGerman; break;
+            case Settings.LANG.SPANISH: mTxtMeshPro.fontSize = mOrigSize * mSpanish; break;
+            case Settings.LANG.PORTUGESE: mTxtMeshPro.fontSize = mOrigSize * mPortuguese; break;
+            case Settings.LANG.DUTCH: mTxtMeshPro.fontSize = mOrigSize * mDutch; break;
         }
 	}
 

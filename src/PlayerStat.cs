@@ -23,7 +23,7 @@ public class PlayerStat : MonoBehaviour
 
     public void Clear()
     {
-        mSymbolCount = new int[61];
+        mSymbolCount = new int[(int)Symbol.SYM_IDS.S_MAXSYMBOLS];
         mScore = 0;
         mGoldTiles = 0;
         mRocks = 0;
@@ -89,7 +89,7 @@ public class PlayerStat : MonoBehaviour
 
     public void IncSymbol(int symbolId)
     {
-        if (symbolId >= 61)
+        if (symbolId >= (int)Symbol.SYM_IDS.S_MAXSYMBOLS)
         {
             return;
         }
@@ -114,7 +114,7 @@ public class PlayerStat : MonoBehaviour
 
     public int GetSymbolCount(int symbolId)
     {
-        if (symbolId >= 61)
+        if (symbolId >= (int)Symbol.SYM_IDS.S_MAXSYMBOLS)
         {
             return 0;
         }

@@ -42,9 +42,9 @@ public class Tile : MonoBehaviour
             mMySymbol = value;
             if (MySymbol != null)
             {
-                // Symbol ids of 62 and above show the special highlight. Clearing the symbol
+                // Special symbols (S_BOMB1 and above) show the special highlight. Clearing the symbol
                 // always hides it.
-                if ((int)MySymbol.mSymbolId >= 62)
+                if (MySymbol.mSymbolId >= Symbol.SYM_IDS.S_BOMB1)
                     mGoSpecialHighlight.SetActive(true);
                 else
                     mGoSpecialHighlight.SetActive(false);
