@@ -47,7 +47,7 @@ public class SymbolManager : MonoBehaviour
 
     /// <summary>
     /// Parses a comma list such as "3, 5,x" into {3, 5}. Entries that do not parse are skipped, and
-    /// the array is shrunk to the parsed count.
+    /// the array is shrunk to the parsed count when at least one entry parses.
     /// </summary>
     public void SetSymbols(string symbols)
     {

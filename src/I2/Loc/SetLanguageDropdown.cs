@@ -19,8 +19,8 @@ namespace I2.Loc
 			var langList = LocalizationManager.GetAllLanguages(true);
 			dropdown.ClearOptions();
 			dropdown.AddOptions( langList );
-			// IndexOf gives -1 when the current language is not in the list; OnValueChanged treats
-			// a negative index as 0.
+			// IndexOf gives -1 when the current language is not in the list; the dropdown clamps
+			// it to the first option.
 			dropdown.value = langList.IndexOf(currentLanguage);
 			// Removing first keeps exactly one listener when OnEnable runs repeatedly.
 			dropdown.onValueChanged.RemoveListener(OnValueChanged);
